@@ -52,7 +52,7 @@ public class ChatController : MonoBehaviour
 
         // Every extension response arrives here, so OnExtensionResponse must filter by the "cmd"
         // value.
-        SmartFoxConnection.smartFox.AddEventListener(SFSEvent.EXTENSION_RESPONSE, OnExtensionResponse);
+        SmartFoxConnection.Connection.AddEventListener(SFSEvent.EXTENSION_RESPONSE, OnExtensionResponse);
     }
     void LoadSimpleChat()
     {

@@ -10,6 +10,7 @@ using Sfs2X.Entities.Data;
 using Dalsalor.Util;
 using DG.Tweening;
 using UnityEngine.Networking;
+using UnityEngine.Advertisements;
 
 
 
@@ -102,7 +103,16 @@ public class HomeController : MonoBehaviour
                 }
             case "WatchADS":
                 {
-
+                    Advertisement.Show("rewardedVideo", new ShowOptions
+                    {
+                        resultCallback = (ShowResult result) =>
+                        {
+                            if (result == ShowResult.Finished)
+                            {
+                                CheckADS();
+                            }
+                        }
+                    });
                     break;
                 }
             default:
