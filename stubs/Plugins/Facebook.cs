@@ -129,7 +129,7 @@ namespace Facebook.MiniJSON
             JsonValueKind.Object => e.EnumerateObject().ToDictionary(p => p.Name, p => Convert(p.Value)),
             JsonValueKind.Array => e.EnumerateArray().Select(Convert).ToList(),
             JsonValueKind.String => e.GetString(),
-            JsonValueKind.Number => e.TryGetInt64(out long l) ? l : e.GetDouble(),
+            JsonValueKind.Number => e.TryGetInt64(out long l) ? (object)l : e.GetDouble(),
             JsonValueKind.True => true,
             JsonValueKind.False => false,
             _ => null

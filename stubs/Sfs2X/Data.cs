@@ -87,14 +87,11 @@ namespace Sfs2X.Entities.Data
     {
         int Count { get; }
         int Size();
-        object GetElementAt(int index);
         void Add(object value);
         void AddInt(int value);
-        void AddLong(long value);
         void AddUtfString(string value);
         void AddSFSObject(ISFSObject value);
         int GetInt(int index);
-        long GetLong(int index);
         string GetUtfString(int index);
         ISFSObject GetSFSObject(int index);
     }
@@ -110,14 +107,11 @@ namespace Sfs2X.Entities.Data
 
         public int Count { get { return items.Count; } }
         public int Size() { return items.Count; }
-        public object GetElementAt(int index) { return items[index]; }
         public void Add(object value) { items.Add(value); }
         public void AddInt(int value) { items.Add(value); }
-        public void AddLong(long value) { items.Add(value); }
         public void AddUtfString(string value) { items.Add(value); }
         public void AddSFSObject(ISFSObject value) { items.Add(value); }
         public int GetInt(int index) { return (int)items[index]; }
-        public long GetLong(int index) { return (long)items[index]; }
         public string GetUtfString(int index) { return (string)items[index]; }
         public ISFSObject GetSFSObject(int index) { return (ISFSObject)items[index]; }
         public IEnumerator GetEnumerator() { return items.GetEnumerator(); }

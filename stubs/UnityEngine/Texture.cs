@@ -1,0 +1,257 @@
+// Stand-in for the Unity engine: textures (size only, no pixels; images decoded just far enough for their size,
+// PNG encoding of a blank image) and UnityEngine.Networking's web request, really fetching over HTTP.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+    public enum TextureFormat
+    {
+        RGB24 = 3,
+        RGBA32 = 4,
+        ARGB32 = 5
+    }
+
+    public class Texture : Object
+    {
+        public int width { get; protected set; }
+        public int height { get; protected set; }
+    }
+
+    public sealed class Texture2D : Texture
+    {
+        public Texture2D(int width, int height, TextureFormat format = TextureFormat.RGBA32, bool mipChain = true)
+        {
+            this.width = width;
+            this.height = height;
+        }
+
+        private Texture2D()
+        {
+        }
+
+        // The screen is never drawn, so the pixels read stay blank.
+        public void ReadPixels(Rect source, int destX, int destY)
+        {
+        }
+
+        public void Apply()
+        {
+        }
+
+        // Reads the size from a PNG or JPEG header.
+        public bool LoadImage(byte[] data)
+        {
+            if (data.Length > 24 && data[0] == 0x89 && data[1] == 'P')
+            {
+                width = BigEndian(data, 16);
+                height = BigEndian(data, 20);
+                return true;
+            }
+            for (int i = 2; data.Length > 1 && data[0] == 0xFF && data[1] == 0xD8 && i + 9 < data.Length; i += 2 + (data[i + 2] << 8 | data[i + 3]))
+            {
+                byte m = data[i + 1];
+                if (m >= 0xC0 && m <= 0xCF && m != 0xC4 && m != 0xC8 && m != 0xCC)
+                {
+                    height = data[i + 5] << 8 | data[i + 6];
+                    width = data[i + 7] << 8 | data[i + 8];
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        private static int BigEndian(byte[] d, int i) => d[i] << 24 | d[i + 1] << 16 | d[i + 2] << 8 | d[i + 3];
+
+        public byte[] EncodeToPNG()
+        {
+            MemoryStream png = new MemoryStream();
+            png.Write(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10 });
+            byte[] header = new byte[13];
+            Put(header, 0, width);
+            Put(header, 4, height);
+            header[8] = 8;
+            header[9] = 2;
+            Chunk(png, "IHDR", header);
+            MemoryStream raw = new MemoryStream();
+            using (ZLibStream z = new ZLibStream(raw, CompressionLevel.Fastest))
+            {
+                z.Write(new byte[height * (1 + 3 * width)]);
+            }
+            Chunk(png, "IDAT", raw.ToArray());
+            Chunk(png, "IEND", new byte[0]);
+            return png.ToArray();
+        }
+
+        private static void Put(byte[] d, int i, int v)
+        {
+            d[i] = (byte)(v >> 24);
+            d[i + 1] = (byte)(v >> 16);
+            d[i + 2] = (byte)(v >> 8);
+            d[i + 3] = (byte)v;
+        }
+
+        private static void Chunk(Stream s, string type, byte[] data)
+        {
+            byte[] b = new byte[12 + data.Length];
+            Put(b, 0, data.Length);
+            Encoding.ASCII.GetBytes(type, 0, 4, b, 4);
+            data.CopyTo(b, 8);
+            uint crc = 0xFFFFFFFF;
+            for (int i = 4; i < 8 + data.Length; i++)
+            {
+                crc ^= b[i];
+                for (int k = 0; k < 8; k++)
+                {
+                    crc = (crc & 1) != 0 ? 0xEDB88320 ^ (crc >> 1) : crc >> 1;
+                }
+            }
+            Put(b, 8 + data.Length, (int)~crc);
+            s.Write(b);
+        }
+    }
+
+    public class WWWForm
+    {
+        private readonly List<(string name, byte[] data, string file, string type)> parts = new List<(string, byte[], string, string)>();
+        private const string Boundary = "----UnityFormBoundary";
+
+        public void AddField(string fieldName, string value) => parts.Add((fieldName, Encoding.UTF8.GetBytes(value), null, null));
+
+        public void AddBinaryData(string fieldName, byte[] contents, string fileName = null, string mimeType = null)
+        {
+            parts.Add((fieldName, contents, fileName ?? "file.dat", mimeType ?? "application/octet-stream"));
+        }
+
+        public Dictionary<string, string> headers => new Dictionary<string, string> { ["Content-Type"] = "multipart/form-data; boundary=" + Boundary };
+
+        public byte[] data
+        {
+            get
+            {
+                MemoryStream m = new MemoryStream();
+                foreach ((string name, byte[] bytes, string file, string type) in parts)
+                {
+                    string head = "--" + Boundary + "\r\nContent-Disposition: form-data; name=\"" + name + "\""
+                        + (file != null ? "; filename=\"" + file + "\"\r\nContent-Type: " + type : "") + "\r\n\r\n";
+                    m.Write(Encoding.UTF8.GetBytes(head));
+                    m.Write(bytes);
+                    m.Write(Encoding.UTF8.GetBytes("\r\n"));
+                }
+                m.Write(Encoding.UTF8.GetBytes("--" + Boundary + "--\r\n"));
+                return m.ToArray();
+            }
+        }
+    }
+}
+
+namespace UnityEngine.Networking
+{
+    public class UnityWebRequest : IDisposable
+    {
+        public enum Result
+        {
+            InProgress,
+            Success,
+            ConnectionError,
+            ProtocolError,
+            DataProcessingError
+        }
+
+        private static readonly HttpClient http = new HttpClient();
+        private volatile bool finished;
+
+        public UnityWebRequest(string url, string method)
+        {
+            this.url = url;
+            this.method = method;
+        }
+
+        public string url { get; set; }
+        public string method { get; set; }
+        public DownloadHandler downloadHandler { get; set; }
+        public long responseCode { get; private set; }
+        public string error { get; private set; }
+        public Result result { get; private set; }
+        public bool isDone => finished;
+        public bool isNetworkError => result == Result.ConnectionError;
+        public bool isHttpError => result == Result.ProtocolError;
+
+        public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri, "GET") { downloadHandler = new DownloadHandler() };
+
+        public UnityWebRequestAsyncOperation SendWebRequest()
+        {
+            UnityWebRequestAsyncOperation op = new UnityWebRequestAsyncOperation { webRequest = this };
+            Task.Run(async () =>
+            {
+                try
+                {
+                    using (HttpResponseMessage r = await http.SendAsync(new HttpRequestMessage(new HttpMethod(method), url)))
+                    {
+                        responseCode = (long)r.StatusCode;
+                        if (downloadHandler != null)
+                        {
+                            downloadHandler.data = await r.Content.ReadAsByteArrayAsync();
+                        }
+                        result = r.IsSuccessStatusCode ? Result.Success : Result.ProtocolError;
+                        error = r.IsSuccessStatusCode ? null : "HTTP/1.1 " + responseCode + " " + r.ReasonPhrase;
+                    }
+                }
+                catch (Exception e)
+                {
+                    result = Result.ConnectionError;
+                    error = e.Message;
+                }
+                finished = true;
+                op.done = true;
+            });
+            return op;
+        }
+
+        public void Dispose()
+        {
+        }
+    }
+
+    public class UnityWebRequestAsyncOperation : AsyncOperation
+    {
+        public UnityWebRequest webRequest { get; internal set; }
+    }
+
+    public class DownloadHandler
+    {
+        public byte[] data { get; internal set; }
+        public string text => data == null ? null : Encoding.UTF8.GetString(data);
+    }
+
+    public sealed class DownloadHandlerTexture : DownloadHandler
+    {
+        private Texture2D tex;
+
+        // Decoded on first use, on the thread that asks (the game's).
+        public Texture2D texture
+        {
+            get
+            {
+                if (tex == null && data != null)
+                {
+                    Texture2D t = new Texture2D(2, 2);
+                    tex = t.LoadImage(data) ? t : null;
+                }
+                return tex;
+            }
+        }
+
+        public static Texture2D GetContent(UnityWebRequest www) => ((DownloadHandlerTexture)www.downloadHandler).texture;
+    }
+
+    public static class UnityWebRequestTexture
+    {
+        public static UnityWebRequest GetTexture(string uri) => new UnityWebRequest(uri, "GET") { downloadHandler = new DownloadHandlerTexture() };
+    }
+}
