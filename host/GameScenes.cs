@@ -17,7 +17,7 @@ using UnityEngine.UI;
 public static class GameScenes
 {
     public static bool Admin;
-    // The open scene's holder of prefab templates: inactive, so its active templates never run, but clone active.
+    // The open scene's holder of prefab templates: inactive, so the (active) templates never run but their clones do.
     static Transform prefabs;
 
     public static void Register()
@@ -25,6 +25,8 @@ public static class GameScenes
         Engine.RegisterScene("Login", BuildLogin);
         Engine.RegisterScene("Home", BuildHome);
         Engine.RegisterScene("GamePlay", BuildGamePlay);
+        Screen.width = 1280;
+        Screen.height = 720;
     }
 
     static GameObject Go(string name, Transform parent = null, bool active = true)
@@ -364,9 +366,7 @@ public static class GameScenes
         global.listBossFish = new List<FishBoss>();
         for (int type = 100; type <= 101; type++)
         {
-            FishBoss boss = FishOf<FishBoss>("Boss" + type, prefabs, "fishBoss", type, Fish.SizeFish.Boss);
-            boss.nameBoss = "Boss" + type;
-            global.listBossFish.Add(boss);
+            global.listBossFish.Add(FishOf<FishBoss>("Boss" + type, prefabs, "fishBoss", type, Fish.SizeFish.Boss));
         }
         global.bullets = new List<Bullet>();
         for (int i = 0; i < 4; i++)

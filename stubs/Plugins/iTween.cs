@@ -149,6 +149,12 @@ public class iTween : MonoBehaviour
 
     void Update()
     {
+        // A copy made by Instantiate has no tween state: it removes itself.
+        if (begin == null)
+        {
+            Destroy(this);
+            return;
+        }
         float dt = Time.deltaTime;
         if (delay > 0)
         {

@@ -20,9 +20,8 @@ namespace UnityEngine
             set => m_Name = value;
         }
 
-        public int GetInstanceID() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
-        public override int GetHashCode() => GetInstanceID();
-        public override bool Equals(object o) => o is Object x && this == x;
+        // Reference equality, so collections never mistake one destroyed object for another.
+        public override bool Equals(object o) => ReferenceEquals(this, o);
         public override string ToString() => name + " (" + GetType().FullName + ")";
 
         public static bool operator ==(Object a, Object b)
@@ -61,10 +60,14 @@ namespace UnityEngine
 
         public static void DontDestroyOnLoad(Object target)
         {
-            GameObject go = target as GameObject ?? (target as Component)?.gameObject;
-            if (go != null)
+            GameObject go = target as GameObject ?? ((Component)target).gameObject;
+            if (go.transform.parentT is null)
             {
-                go.transform.root.gameObject.dontDestroy = true;
+                go.dontDestroy = true;
+            }
+            else
+            {
+                Debug.LogWarning("DontDestroyOnLoad only works for root GameObjects or components on root GameObjects.");
             }
         }
 
@@ -104,7 +107,7 @@ namespace UnityEngine
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
         public bool activeSelf => active;
-        public bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+        public bool activeInHierarchy => active && (transform.parentT is null || transform.parent.gameObject.activeInHierarchy);
         public bool CompareTag(string t) => tag == t;
 
         public void SetActive(bool value)
@@ -202,8 +205,6 @@ namespace UnityEngine
             }
             return null;
         }
-
-        public static GameObject FindWithTag(string tag) => Engine.objects.FirstOrDefault(g => g.activeInHierarchy && g.tag == tag);
     }
 
     public class Component : Object
@@ -311,7 +312,6 @@ namespace UnityEngine
 
         public void CancelInvoke() => Engine.invokes.RemoveAll(i => i.owner == this);
         public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
-        public bool IsInvoking(string methodName) => Engine.invokes.Exists(i => i.owner == this && i.method == methodName);
     }
 
     public class YieldInstruction
@@ -336,8 +336,6 @@ namespace UnityEngine
     {
         internal volatile bool done;
         public bool isDone => done;
-        public float progress => done ? 1f : 0f;
-        public bool allowSceneActivation { get; set; } = true;
     }
 
     // A running coroutine: a stack of iterators (nested IEnumerators run inline) and what the top one waits for.
@@ -504,6 +502,7 @@ namespace UnityEngine
                 clone.transform.SetParent(parent, worldStays);
             }
             place?.Invoke(clone.transform);
+            Engine.Activate(clone.ActiveComponents(true));
             Engine.EndDefer();
             return map[original];
         }

@@ -100,12 +100,12 @@ namespace UnityEngine
                 return;
             }
             GameObject go = obj as GameObject;
-            if (go == null && obj is Transform t)
+            if (obj is Transform)
             {
                 Debug.LogError("Destroying the transform component is not permitted; destroy the GameObject instead.");
                 return;
             }
-            List<Component> list = go != null ? go.ActiveComponents(true) : obj is Component c ? new List<Component> { c } : new List<Component>();
+            List<Component> list = go is object ? go.ActiveComponents(true) : obj is Component c ? new List<Component> { c } : new List<Component>();
             if (messages)
             {
                 Deactivate(list);
@@ -121,16 +121,16 @@ namespace UnityEngine
             foreach (Component x in list)
             {
                 x.destroyed = true;
-                x.go.destroyed |= go != null;
                 behaviours.Remove(x as MonoBehaviour);
-                coroutines.ForEach(co => co.done |= co.owner == x);
-                invokes.RemoveAll(i => i.owner == x);
-                if (go == null)
+                coroutines.ForEach(co => co.done |= ReferenceEquals(co.owner, x));
+                invokes.RemoveAll(i => ReferenceEquals(i.owner, x));
+                if (go is null)
                 {
                     x.go.components.Remove(x);
                 }
-                else if (x is Transform xt)
+                else if (x is Transform)
                 {
+                    x.go.destroyed = true;
                     objects.Remove(x.go);
                 }
             }
@@ -248,7 +248,7 @@ namespace UnityEngine
             AsyncOperation op = pendingOp;
             pendingScene = null;
             pendingOp = null;
-            foreach (GameObject g in objects.Where(g => g.transform.parent == null && !g.dontDestroy).ToArray())
+            foreach (GameObject g in objects.Where(g => g.transform.parentT is null && !g.dontDestroy).ToArray())
             {
                 DestroyNow(g, true);
             }
@@ -280,9 +280,9 @@ namespace UnityEngine
             pendingOp = op;
         }
 
-        internal static IEnumerable<GameObject> Roots => objects.Where(g => g.transform.parent == null);
+        internal static IEnumerable<GameObject> Roots => objects.Where(g => g.transform.parentT is null);
 
-        internal static string PathOf(GameObject g) => g.transform.parent == null ? g.name : PathOf(g.transform.parent.gameObject) + "/" + g.name;
+        internal static string PathOf(GameObject g) => g.transform.parentT is null ? g.name : PathOf(g.transform.parent.gameObject) + "/" + g.name;
 
         private static GameObject FindPath(string path)
         {
@@ -351,6 +351,8 @@ namespace UnityEngine
             }
         }
 
+        // click PATH | type PATH TEXT | key NAME | press PATH X Y | release PATH | show | pause on|off | quit.
+        // A PATH is object names from a root joined by '/'; the result is what the command prints.
         public static string Execute(string line)
         {
             string[] p = line.Trim().Split(new[] { ' ' }, 2);
@@ -367,9 +369,17 @@ namespace UnityEngine
             }
             if (cmd == "show")
             {
-                return string.Join(Environment.NewLine, objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components)
+                return string.Join(Environment.NewLine, Roots.SelectMany(g => g.ActiveComponents())
                     .Where(c => c is Text || c is InputField)
                     .Select(c => PathOf(c.go) + ": " + (c is Text t ? t.text : ((InputField)c).text)));
+            }
+            if (cmd == "pause")
+            {
+                foreach (MonoBehaviour b in behaviours.ToArray())
+                {
+                    Messages.Send(b, "OnApplicationPause", arg != "off");
+                }
+                return "";
             }
             if (cmd == "key")
             {

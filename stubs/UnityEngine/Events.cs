@@ -32,8 +32,6 @@ namespace UnityEngine.Events
             m_PersistentCalls.Add(new PersistentCall { target = target, methodName = methodName, argument = argument });
         }
 
-        public int GetPersistentEventCount() => m_PersistentCalls.Count;
-        public Object GetPersistentTarget(int index) => m_PersistentCalls[index].target;
         public void RemoveAllListeners() => m_Calls.Clear();
         protected void AddCall(Delegate d) => m_Calls.Add(d);
         protected void RemoveCall(Delegate d) => m_Calls.Remove(d);

@@ -128,8 +128,6 @@ namespace UnityEngine
             parts.Add((fieldName, contents, fileName ?? "file.dat", mimeType ?? "application/octet-stream"));
         }
 
-        public Dictionary<string, string> headers => new Dictionary<string, string> { ["Content-Type"] = "multipart/form-data; boundary=" + Boundary };
-
         public byte[] data
         {
             get

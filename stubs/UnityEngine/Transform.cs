@@ -40,22 +40,16 @@ namespace UnityEngine
             set => ls = value;
         }
 
-        public Vector3 localEulerAngles
-        {
-            get => lr.eulerAngles;
-            set => lr = Quaternion.Euler(value);
-        }
-
         public Vector3 position
         {
-            get => parentT == null ? lp : parentT.TransformPoint(lp);
-            set => lp = parentT == null ? value : parentT.InverseTransformPoint(value);
+            get => parentT is null ? lp : parentT.TransformPoint(lp);
+            set => lp = parentT is null ? value : parentT.InverseTransformPoint(value);
         }
 
         public Quaternion rotation
         {
-            get => parentT == null ? lr : parentT.rotation * lr;
-            set => lr = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value;
+            get => parentT is null ? lr : parentT.rotation * lr;
+            set => lr = parentT is null ? value : Quaternion.Inverse(parentT.rotation) * value;
         }
 
         public Vector3 eulerAngles
@@ -64,12 +58,11 @@ namespace UnityEngine
             set => rotation = Quaternion.Euler(value);
         }
 
-        public Vector3 lossyScale => parentT == null ? ls : Vector3.Scale(parentT.lossyScale, ls);
+        public Vector3 lossyScale => parentT is null ? ls : Vector3.Scale(parentT.lossyScale, ls);
         public Vector3 up => rotation * Vector3.up;
         public Vector3 right => rotation * Vector3.right;
         public Vector3 forward => rotation * Vector3.forward;
         public int childCount => children.Count;
-        public Transform root => parentT == null ? this : parentT.root;
 
         public Transform parent
         {
@@ -80,16 +73,14 @@ namespace UnityEngine
         public Vector3 TransformPoint(Vector3 p)
         {
             Vector3 q = lp + lr * Vector3.Scale(ls, p);
-            return parentT == null ? q : parentT.TransformPoint(q);
+            return parentT is null ? q : parentT.TransformPoint(q);
         }
 
         public Vector3 InverseTransformPoint(Vector3 p)
         {
-            Vector3 q = Quaternion.Inverse(lr) * ((parentT == null ? p : parentT.InverseTransformPoint(p)) - lp);
+            Vector3 q = Quaternion.Inverse(lr) * ((parentT is null ? p : parentT.InverseTransformPoint(p)) - lp);
             return new Vector3(q.x / ls.x, q.y / ls.y, q.z / ls.z);
         }
-
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
 
         public void SetParent(Transform p) => SetParent(p, true);
 
@@ -143,20 +134,8 @@ namespace UnityEngine
         }
 
         public void Rotate(float x, float y, float z, Space relativeTo = Space.Self) => Rotate(new Vector3(x, y, z), relativeTo);
-        public void LookAt(Vector3 worldPosition) => rotation = Quaternion.LookRotation(worldPosition - position, Vector3.up);
-        public void LookAt(Transform target) => LookAt(target.position);
+        public void LookAt(Vector3 worldPosition) => rotation = Quaternion.LookRotation(worldPosition - position);
         public Transform GetChild(int index) => children[index];
-        public int GetSiblingIndex() => parentT == null ? Engine.objects.IndexOf(gameObject) : parentT.children.IndexOf(this);
-
-        public void SetAsLastSibling()
-        {
-            if (parentT != null)
-            {
-                parentT.children.Remove(this);
-                parentT.children.Add(this);
-            }
-        }
-
         public Transform Find(string path)
         {
             Transform t = this;

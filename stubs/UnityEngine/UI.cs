@@ -10,11 +10,10 @@ namespace UnityEngine
     public struct UIVertex
     {
         public Vector3 position;
-        public Vector3 normal;
         public Color32 color;
         public Vector2 uv0;
 
-        public static UIVertex simpleVert = new UIVertex { color = new Color32(255, 255, 255, 255), normal = Vector3.back };
+        public static UIVertex simpleVert = new UIVertex { color = new Color32(255, 255, 255, 255) };
     }
 }
 
@@ -321,7 +320,6 @@ namespace UnityEngine.UI
         private readonly List<int> indices = new List<int>();
 
         public int currentVertCount => verts.Count;
-        public int currentIndexCount => indices.Count;
 
         public void Clear()
         {
