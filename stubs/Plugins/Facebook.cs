@@ -50,7 +50,18 @@ namespace Facebook.Unity
     public static class FB
     {
         static string account;
-        static string[] user;
+        static bool loggedIn;
+
+        // The signed-in account as id and name; a login lasts while the setting names an account.
+        static string[] user
+        {
+            get
+            {
+                string acc = StandInAccount;
+                int i = acc.IndexOf(':');
+                return new[] { i < 0 ? acc : acc[..i], i < 0 ? acc : acc[(i + 1)..] };
+            }
+        }
 
         public static string StandInAccount
         {
@@ -58,7 +69,7 @@ namespace Facebook.Unity
             set => account = value;
         }
 
-        public static bool IsLoggedIn => user != null;
+        public static bool IsLoggedIn => loggedIn && !string.IsNullOrEmpty(StandInAccount);
 
         public static List<FormPost> Posts { get; } = new List<FormPost>();
 
@@ -77,8 +88,7 @@ namespace Facebook.Unity
                 callback(new Result { Error = "not signed in", Cancelled = true });
                 return;
             }
-            int i = acc.IndexOf(':');
-            user = new[] { i < 0 ? acc : acc[..i], i < 0 ? acc : acc[(i + 1)..] };
+            loggedIn = true;
             callback(Result.Of(new Dictionary<string, string> { ["user_id"] = user[0] }));
         }
 

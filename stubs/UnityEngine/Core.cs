@@ -75,8 +75,7 @@ namespace UnityEngine
 
         public static T[] FindObjectsOfType<T>() where T : Object
         {
-            return Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>()
-                .Where(c => !(c is Behaviour b) || b.enabled).ToArray();
+            return Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().ToArray();
         }
     }
 
@@ -85,10 +84,6 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal bool active = true;
         internal bool dontDestroy;
-
-        public GameObject() : this("New Game Object")
-        {
-        }
 
         public GameObject(string name, params Type[] components)
         {
@@ -105,7 +100,6 @@ namespace UnityEngine
         public Transform transform { get; }
         public GameObject gameObject => this;
         public string tag { get; set; } = "Untagged";
-        public int layer { get; set; }
         public bool activeSelf => active;
         public bool activeInHierarchy => active && (transform.parentT is null || transform.parent.gameObject.activeInHierarchy);
         public bool CompareTag(string t) => tag == t;
@@ -509,7 +503,7 @@ namespace UnityEngine
 
         private static GameObject CloneTree(GameObject src, Dictionary<Object, Object> map)
         {
-            GameObject g = new GameObject(src.name) { active = src.active, tag = src.tag, layer = src.layer };
+            GameObject g = new GameObject(src.name) { active = src.active, tag = src.tag };
             map[src] = g;
             ((RectTransform)g.transform).CopyFrom((RectTransform)src.transform);
             map[src.transform] = g.transform;

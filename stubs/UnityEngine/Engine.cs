@@ -4,6 +4,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -284,11 +285,16 @@ namespace UnityEngine
 
         internal static string PathOf(GameObject g) => g.transform.parentT is null ? g.name : PathOf(g.transform.parent.gameObject) + "/" + g.name;
 
-        private static GameObject FindPath(string path)
+        // Names may repeat (clones): the first active match wins.
+        public static GameObject FindPath(string path)
         {
-            string[] parts = path.Split(new[] { '/' }, 2);
-            GameObject root = Roots.FirstOrDefault(g => g.name == parts[0]);
-            return parts.Length == 1 || root == null ? root : root.transform.Find(parts[1])?.gameObject;
+            string[] parts = path.Split('/');
+            IEnumerable<GameObject> found = Roots.Where(g => g.name == parts[0]);
+            foreach (string part in parts.Skip(1))
+            {
+                found = found.SelectMany(g => g.transform.children).Where(t => t.name == part).Select(t => t.gameObject);
+            }
+            return found.FirstOrDefault(g => g.activeInHierarchy);
         }
 
         public static void Reset()
@@ -403,7 +409,7 @@ namespace UnityEngine
                 rest = a.Length > 1 ? a[1] : "";
             }
             GameObject go = FindPath(path);
-            if (go == null || !go.activeInHierarchy)
+            if (go == null)
             {
                 return "error: no active object at '" + path + "'";
             }
@@ -445,8 +451,7 @@ namespace UnityEngine
                     return "";
                 case "press":
                     string[] xy = rest.Split(' ');
-                    if (xy.Length < 2 || !float.TryParse(xy[0], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float x0)
-                        || !float.TryParse(xy[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float y0))
+                    if (xy.Length < 2 || !float.TryParse(xy[0], CultureInfo.InvariantCulture, out float x0) || !float.TryParse(xy[1], CultureInfo.InvariantCulture, out float y0))
                     {
                         return "error: press needs PATH X Y";
                     }
