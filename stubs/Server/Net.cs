@@ -68,6 +68,18 @@ namespace FishServer
             AddRoom();
         }
 
+        // Sends a command to a user's open sessions, as the real server's own services (purchases, notices) do.
+        public void Push(int idUser, string cmd, SFSObject data)
+        {
+            lock (sync)
+            {
+                foreach (Session s in Online(idUser))
+                {
+                    s.Send(cmd, data);
+                }
+            }
+        }
+
         void On(string cmd, Action<Session, SFSObject> handler)
         {
             handlers[cmd] = handler;
