@@ -6,7 +6,8 @@
 //             ButtonFanpage, TextNameUser, TextMoneyUser; Canvas/BoxMail/PanelMail/ParentListMail/ItemMail(Clone);
 //             Canvas/Ranking/PanelRanking/ParentItem; Canvas/Reward/PanelReward/ButtonVina; Canvas/Setting/ButtonLogout;
 //             Canvas/Purchase/PanelPurchase/InputSeriCard, .../ButtonSend; Canvas/ToolAdmin/ButtonAdmin (--admin),
-//             Canvas/ToolAdmin/PanelAdmin/TabReward..TabUser, PanelAdmin/PanelUser/InputIDUser, .../ButtonSearch
+//             Canvas/ToolAdmin/PanelAdmin/TabReward..TabUser, PanelAdmin/PanelUser/InputIDUser, .../ButtonSearch,
+//             PanelAdmin/PanelWatchInforUser/InputMoney, .../ButtonAddMoney
 //   GamePlay: Aquarium (press Aquarium X Y / release Aquarium), Canvas/ButtonLeave, Players/Player0..3/UI/TextMoneyUser,
 //             Players/PlayerN/UI/ButtonAddGun, Canvas/Chat/PanelChat/InputField, Canvas/Chat/PanelChat/ButtonSend
 //   Every scene: Canvas/AlertDialog, Canvas/Toast/PanelToast/TxtContent, Canvas/Loading/PanelLoading.
@@ -273,15 +274,18 @@ public static class GameScenes
         Btn("ButtonCreateEvent", page, events, nameof(EventMangerAdmin.OnClickCreateEvent));
         Btn("ButtonListCode", page, events, nameof(EventMangerAdmin.OnClickGetListGirlCodeEvent));
 
+        // The lookup lives on the admin panel, its info a popup over every tab: reward rows open it (OnClickInforUser).
         page = admin.panelToolAdmin[4].transform;
-        WatchInfoUser watch = page.gameObject.AddComponent<WatchInfoUser>();
+        WatchInfoUser watch = panel.gameObject.AddComponent<WatchInfoUser>();
         watch.pfTran = Row("ItemTransaction", "TextIDTransaction", "TextDescription", "TextTimeTransaction", "MoneyOld", "TextMoneyNew");
         watch.pfIAP = Row("ItemIAP", "id_product_iap", "time_create", "time_success", "state_iap", "id_transaction", "data");
-        watch.panelWatchInforUser = Go("PanelWatchInforUser", page, false);
-        Inspector.Fill(watch, page, "inputIDUser", "inputMoney");
-        Inspector.Fill(watch, watch.panelWatchInforUser.transform);
+        watch.panelWatchInforUser = Go("PanelWatchInforUser", panel, false);
+        Inspector.Fill(watch, page, "inputIDUser");
+        Transform info = watch.panelWatchInforUser.transform;
+        Inspector.Fill(watch, info);
         Btn("ButtonSearch", page, watch, nameof(WatchInfoUser.OnClickSearchInforUser));
-        Btn("ButtonAddMoney", page, watch, nameof(WatchInfoUser.AddMoneyUserCheck));
+        Btn("ButtonAddMoney", info, watch, nameof(WatchInfoUser.AddMoneyUserCheck));
+        Close(watch.panelWatchInforUser);
     }
 
     static Player Seat(int order, Transform parent)

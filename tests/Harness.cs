@@ -24,6 +24,9 @@ public class Game : IDisposable
     public Game(bool server = true, bool admin = false, ServerSettings settings = null)
     {
         Engine.Reset();
+        // The last test's scene name and connection (whose loss would show here) are not this one's.
+        Scenes.CURRENTSCENE = "Login";
+        SmartFoxConnection.Connection = null;
         if (server)
         {
             Server = ServerHost.Start(0, ":memory:", settings ?? new ServerSettings { FishInterval = 0, BossInterval = 0 });
