@@ -24,6 +24,7 @@ public class Game : IDisposable
     public Game(bool server = true, bool admin = false, ServerSettings settings = null)
     {
         Engine.Reset();
+        Scenes.CURRENTSCENE = "Login";
         if (server)
         {
             Server = ServerHost.Start(0, ":memory:", settings ?? new ServerSettings { FishInterval = 0, BossInterval = 0 });
