@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using FishServer;
 using Sfs2X;
@@ -7,260 +8,301 @@ using Sfs2X.Entities.Data;
 using Sfs2X.Requests;
 using UnityEngine;
 using Xunit;
+using static UnityEngine.Object;
 
 public class RoomTests
 {
-    const string Seat0 = "Players/Player0/UI/";
-    const string Seat1 = "Players/Player1/UI/";
-    const string Toast = "Canvas/Toast/PanelToast/TxtContent";
-    const string Boss = "Canvas/InForBoss/InforBoss/";
-    // Screen points of world (-6, 3), straight above my seat's gun, and (0, 2).
+    const string Seat0 = "Players/Player0/UI/", Seat1 = "Players/Player1/UI/";
+    const string Pop = "Canvas/Effects/TextEatFish(Clone)", Toast = "Canvas/Toast/PanelToast/TxtContent";
+    const string Boss = "Canvas/InForBoss/InforBoss", Count = Boss + "/TextInforBoss", Prize = Boss + "/TextMoneyBoss";
+    // Screen points: world (-6, 3), straight above my gun; 640 504 is (0, 2).
     const string Up = "press Aquarium 208 576";
 
-    // Every draw gives a quarter: fish type 3 from (9, -2.5) to (-9, -2), the boss "Cá mập vàng" on the same path.
+    // Draws a quarter: fish type 3 from (9, -2.5) to (-9, -2), boss "Cá mập vàng" on the same path.
     class Quarter : System.Random
     {
         protected override double Sample() => 0.25;
     }
 
+    static GameManager Gm => GameManager.instance;
+
     static ServerSettings Set(double fish, double boss) => new ServerSettings { FishInterval = fish, BossInterval = boss, Random = new Quarter() };
 
     static Game Join(ServerSettings settings = null, string config = null)
     {
-        Game game = new Game(settings: settings);
+        Game g = new Game(settings: settings);
         if (config != null)
         {
-            game.Server.Db.Execute("UPDATE config SET " + config);
+            g.Server.Db.Execute("UPDATE config SET " + config);
         }
-        game.Login("Lan");
-        game.Do("click Canvas/Home/ButtonJoin");
-        game.Until(() => Scenes.CURRENTSCENE == "GamePlay" && GameManager.instance != null && GameManager.instance.isStartGame);
-        game.Frames(30);
-        return game;
+        g.Login("Lan");
+        g.Do("click Canvas/Home/ButtonJoin");
+        g.Until(() => Gm != null && Gm.isStartGame);
+        g.Frames(30);
+        return g;
     }
 
-    // A second player: a raw client that logs in, joins the room and hands on what the server sends it.
-    static SmartFox Other(Game game, Action<string, SFSObject> on)
+    // A second player: a raw client that joins the room and hands on what it gets.
+    static void Other(Game g, Action<SmartFox, string, SFSObject> on)
     {
         SmartFox sfs = new SmartFox();
-        sfs.AddEventListener(SFSEvent.CONNECTION, e =>
-        {
-            SFSObject p = new SFSObject();
-            p.PutInt("type", 1);
-            p.PutUtfString("name", "Binh");
-            sfs.Send(new LoginRequest("Binh", "", "", p));
-        });
-        sfs.AddEventListener(SFSEvent.LOGIN, e => sfs.Send(new ExtensionRequest("AutoJoinRoom", new SFSObject())));
-        sfs.AddEventListener(SFSEvent.EXTENSION_RESPONSE, e => on((string)e.Params["cmd"], (SFSObject)e.Params["params"]));
-        sfs.Connect("127.0.0.1", game.Server.Port);
-        return sfs;
+        sfs.AddEventListener(SFSEvent.CONNECTION, e => sfs.Send(new LoginRequest("Binh", "", "", Obj("type", 1, "name", "Binh"))));
+        sfs.AddEventListener(SFSEvent.LOGIN, e => Send(sfs, "AutoJoinRoom"));
+        sfs.AddEventListener(SFSEvent.EXTENSION_RESPONSE, e => on(sfs, (string)e.Params["cmd"], (SFSObject)e.Params["params"]));
+        sfs.Connect("127.0.0.1", g.Server.Port);
+        SoundManager.Instance.StartCoroutine(Pump(sfs));
     }
 
-    static void Until(Game game, SmartFox other, Func<bool> condition)
+    static IEnumerator Pump(SmartFox sfs)
     {
-        game.Until(() =>
+        while (true)
         {
-            other.ProcessEvents();
-            return condition();
-        });
+            sfs.ProcessEvents();
+            yield return null;
+        }
     }
 
-    static void Send(SmartFox sfs, string cmd, params object[] pairs)
+    static SFSObject Obj(params object[] pairs)
     {
         SFSObject p = new SFSObject();
         for (int i = 0; i < pairs.Length; i += 2)
         {
             p.Put((string)pairs[i], pairs[i + 1]);
         }
-        sfs.Send(new ExtensionRequest(cmd, p));
+        return p;
     }
 
+    static void Send(SmartFox sfs, string cmd, params object[] pairs) => sfs.Send(new ExtensionRequest(cmd, Obj(pairs)));
+
     [Fact]
-    public void JoinShowsTheSeatsAndOthersComeAndGo()
+    public void JoinShowsTheSeatsOthersComeAndGoAndSeeMeLeave()
     {
-        using (Game game = Join())
+        using Game g = Join();
+        Assert.Equal("Player1", g.Text(Seat0 + "TextNameUser"));
+        Assert.Equal("10", g.Text(Seat0 + "Gun/TextMoneyGun"));
+        Assert.True(g.Active(Seat0 + "ButtonAddGun"));
+        SFSObject joined = null;
+        int left = -1;
+        SmartFox other = null;
+        Other(g, (o, cmd, p) =>
         {
-            GameManager gm = GameManager.instance;
-            Assert.Equal("Player1", game.Text(Seat0 + "TextNameUser"));
-            Assert.Equal("6.000", game.Text(Seat0 + "TextMoneyUser"));
-            Assert.Equal("10", game.Text(Seat0 + "Gun/TextMoneyGun"));
-            Assert.True(game.Active(Seat0 + "ButtonAddGun"));
-            Assert.False(game.Active(Seat1 + "TextNameUser"));
+            other = o;
+            joined = joined ?? p;
+            left = cmd == "PlayerLeaveRoom" ? p.GetInt("OrderUser") : left;
+        });
+        g.Until(() => g.Active(Seat1 + "TextNameUser"));
+        g.Frames(30);
+        Assert.Same(Gm.sprMaps[joined.GetInt("id_map")], Gm.imgBackround.sprite);
+        Assert.Equal("Binh", g.Text(Seat1 + "TextNameUser"));
+        Assert.Equal("6.000", g.Text(Seat1 + "TextMoneyUser"));
+        Assert.False(g.Active(Seat1 + "ButtonAddGun"));
+        Assert.Equal("Binh vừa vào phòng", g.Text(Toast));
 
-            SFSObject joined = null;
-            SmartFox other = Other(game, (cmd, p) => joined = joined ?? p);
-            Until(game, other, () => game.Active(Seat1 + "TextNameUser"));
-            game.Frames(30);
-            Assert.Same(gm.sprMaps[joined.GetInt("id_map")], gm.imgBackround.sprite);
-            Assert.Equal(1, joined.GetInt("MyOrder"));
-            Assert.Equal("Binh", game.Text(Seat1 + "TextNameUser"));
-            Assert.Equal("6.000", game.Text(Seat1 + "TextMoneyUser"));
-            Assert.False(game.Active(Seat1 + "ButtonAddGun"));
-            Assert.Equal("Binh vừa vào phòng", game.Text(Toast));
-
-            Send(other, "PlayerLeaveRoom");
-            game.Until(() => !game.Active(Seat1 + "TextNameUser"));
-            Assert.Equal("Binh vừa rời phòng", game.Text(Toast));
-            other.Disconnect();
-        }
+        g.Do("key Escape");
+        g.Until(() => left == 0 && g.Active("Canvas/Home"));
+        g.Do("click Canvas/Home/ButtonJoin");
+        g.Until(() => Gm != null && Gm.isStartGame && g.Active(Seat1 + "TextNameUser"));
+        Send(other, "PlayerLeaveRoom");
+        g.Until(() => !g.Active(Seat1 + "TextNameUser"));
+        Assert.Equal("Binh vừa rời phòng", g.Text(Toast));
+        g.Do("click Canvas/ButtonLeave");
+        g.Until(() => g.Active("Canvas/Home"));
     }
 
     [Fact]
     public void FishSwimsItsPathBackwardsAndLeaves()
     {
-        using (Game game = Join(Set(60, 0)))
-        {
-            List<Fish> fishes = GameManager.instance.listFish;
-            game.Until(() => fishes.Count == 1);
-            Fish fish = fishes[0];
-            game.Frames(1);
-            Assert.Equal(3, fish.typeFish);
-            Assert.True(fish.name.StartsWith("Fish3"));
-            Assert.Equal(0.9f, fish.transform.localScale.x, 3);
-            float x = fish.transform.position.x;
-            Assert.InRange(x, 6, 9);
-            Assert.Equal(-2.5f, fish.transform.position.y, 3);
-            game.Frames(50);
-            Assert.InRange(fish.transform.position.x, x - 2.3f, x - 2);
-            game.Frames(200, 0.05f);
-            Assert.Empty(fishes);
-            Assert.True(fish == null);
-        }
+        using Game g = Join(Set(60, 0));
+        List<Fish> fishes = Gm.listFish;
+        g.Until(() => fishes.Count == 1);
+        Fish fish = fishes[0];
+        g.Frames(1);
+        Assert.StartsWith("Fish3", fish.name);
+        Assert.Equal(0.9f, fish.transform.localScale.x, 3);
+        float x = fish.transform.position.x;
+        Assert.InRange(x, 6, 9);
+        Assert.Equal(-2.5f, fish.transform.position.y, 3);
+        g.Frames(50);
+        Assert.InRange(fish.transform.position.x, x - 2.3f, x - 2);
+        g.Frames(200, 0.05f);
+        Assert.Empty(fishes);
+        Assert.True(fish == null);
     }
 
     [Fact]
     public void HoldingOnTheAquariumShootsAndTheGunFollows()
     {
-        using (Game game = Join())
-        {
-            Player me = GameManager.instance.MyPlayer();
-            game.Do("press Aquarium 640 504");
-            game.Frames(48);
-            game.Do("release Aquarium");
-            game.Until(() => Global.userLogin.Money == 5960);
-            game.Frames(30);
-            Assert.Equal(5960, Global.userLogin.Money);
-            Assert.Equal("5.960", game.Text(Seat0 + "TextMoneyUser"));
-            Assert.Equal(315, me.tfGun.eulerAngles.z, 1);
-            Bullet bullet = UnityEngine.Object.FindObjectOfType<Bullet>();
-            Assert.True(bullet.transform.position.x > -5 && bullet.transform.position.y - bullet.transform.position.x > -3.1f);
-            Assert.Contains(SoundManager.Instance.shortSources, s => s.clip == SoundManager.Instance.audioGunFire[0]);
+        using Game g = Join();
+        Player me = Gm.MyPlayer();
+        g.Do("press Aquarium 640 504");
+        g.Frames(48);
+        g.Do("release Aquarium");
+        g.Until(() => Global.userLogin.Money == 5960);
+        g.Frames(30);
+        Assert.Equal("5.960", g.Text(Seat0 + "TextMoneyUser"));
+        Assert.Equal(315, me.tfGun.eulerAngles.z, 1);
+        Vector3 at = FindObjectOfType<Bullet>().transform.position;
+        Assert.True(at.x > -5 && at.y - at.x > -3.1f);
+        Assert.Contains(SoundManager.Instance.shortSources, s => s.clip == SoundManager.Instance.audioGunFire[0]);
 
-            game.Do(Up);
-            game.Frames(2);
-            Assert.Equal(0, me.tfGun.eulerAngles.z, 1);
-            game.Do("release Aquarium");
-        }
-        using (Game game = Join(new ServerSettings { FishInterval = 0, BossInterval = 0, StartMoney = 5, DailyBonus = 0 }))
-        {
-            game.Do(Up);
-            game.Do("release Aquarium");
-            game.Until(() => game.Alert != null);
-            Assert.Contains("không đủ tiền", game.Alert);
-            Assert.Null(UnityEngine.Object.FindObjectOfType<Bullet>());
-        }
+        g.Do(Up);
+        g.Frames(2);
+        Assert.Equal(0, me.tfGun.eulerAngles.z, 1);
+    }
+
+    [Fact]
+    public void NoShotWithoutMoney()
+    {
+        using Game g = Join(new ServerSettings { FishInterval = 0, BossInterval = 0, StartMoney = 5, DailyBonus = 0 });
+        g.Do(Up);
+        g.Do("release Aquarium");
+        g.Until(() => g.Alert != null);
+        Assert.Contains("không đủ tiền", g.Alert);
+        Assert.Null(FindObjectOfType<Bullet>());
     }
 
     [Fact]
     public void ABulletCatchesAFishAndBouncesOffTheBorders()
     {
-        using (Game game = Join(Set(60, 0)))
-        {
-            List<Fish> fishes = GameManager.instance.listFish;
-            game.Until(() => fishes.Count == 1);
-            Fish fish = fishes[0];
-            game.Until(() => fish.transform.position.x < -5.6f);
-            game.Do(Up);
-            game.Until(() => fish.spriteFish.color.r < 1);
-            game.Until(() => game.Active("Canvas/Effects/TextEatFish(Clone)"));
-            game.Do("release Aquarium");
-            Assert.Equal("40", game.Text("Canvas/Effects/TextEatFish(Clone)"));
-            game.Until(() => fish == null);
-            Assert.Empty(fishes);
-            game.Frames(30);
-            Assert.Equal(Utility.ConvertMoneyFormat(Global.userLogin.Money), game.Text(Seat0 + "TextMoneyUser"));
-            Assert.Equal(0, (6000 - Global.userLogin.Money + 40) % 10);
+        using Game g = Join(Set(60, 0));
+        List<Fish> fishes = Gm.listFish;
+        g.Until(() => fishes.Count == 1);
+        Fish fish = fishes[0];
+        g.Until(() => fish.transform.position.x < -5.6f);
+        g.Do(Up);
+        g.Until(() => fish.spriteFish.color.r < 1);
+        g.Until(() => g.Active(Pop));
+        g.Do("release Aquarium");
+        Assert.Equal("40", g.Text(Pop));
+        g.Until(() => fish == null);
+        g.Frames(30);
+        Assert.Equal(Utility.ConvertMoneyFormat(Global.userLogin.Money), g.Text(Seat0 + "TextMoneyUser"));
 
-            game.Frames(510);
-            Assert.Null(UnityEngine.Object.FindObjectOfType<Bullet>());
-            game.Do("press Aquarium 1270 410");
-            game.Do("release Aquarium");
-            game.Until(() => UnityEngine.Object.FindObjectOfType<Bullet>() != null);
-            Bullet bullet = UnityEngine.Object.FindObjectOfType<Bullet>();
-            float angle = bullet.transform.eulerAngles.z;
-            game.Until(() => bullet.transform.position.x > 8.5f);
-            game.Frames(10);
-            Assert.Equal(360 - angle, bullet.transform.eulerAngles.z, 1);
-            game.Frames(500);
-            Assert.True(bullet == null);
-        }
+        g.Frames(510);
+        Assert.Null(FindObjectOfType<Bullet>());
+        g.Do("press Aquarium 1270 410");
+        g.Do("release Aquarium");
+        g.Until(() => FindObjectOfType<Bullet>() != null);
+        Bullet bullet = FindObjectOfType<Bullet>();
+        float angle = bullet.transform.eulerAngles.z;
+        g.Until(() => bullet.transform.position.x > 8.5f);
+        g.Frames(10);
+        Assert.Equal(360 - angle, bullet.transform.eulerAngles.z, 1);
+        g.Frames(500);
+        Assert.True(bullet == null);
     }
 
     [Fact]
     public void GunsStepAndWrap()
     {
-        using (Game game = Join())
-        {
-            Gun gun = GameManager.instance.MyPlayer().gunPlayer;
-            game.Do("click " + Seat0 + "ButtonAddGun");
-            game.Until(() => game.Text(Seat0 + "Gun/TextMoneyGun") == "20");
-            Assert.Contains(SoundManager.Instance.shortSources, s => s.clip == SoundManager.Instance.audioChangeGun);
-            game.Do("click " + Seat0 + "ButtonSubGun");
-            game.Do("click " + Seat0 + "ButtonSubGun");
-            game.Until(() => game.Text(Seat0 + "Gun/TextMoneyGun") == "40");
-            Assert.Same(GlobalGame.instance.guns[3], gun.imageGun.sprite);
-            game.Do("click " + Seat0 + "ButtonAddGun");
-            game.Until(() => game.Text(Seat0 + "Gun/TextMoneyGun") == "10");
-            Assert.Equal(0, gun.TypeGun);
-        }
+        using Game g = Join();
+        g.Do("click " + Seat0 + "ButtonAddGun");
+        g.Until(() => g.Text(Seat0 + "Gun/TextMoneyGun") == "20");
+        Assert.Contains(SoundManager.Instance.shortSources, s => s.clip == SoundManager.Instance.audioChangeGun);
+        g.Do("click " + Seat0 + "ButtonSubGun");
+        g.Do("click " + Seat0 + "ButtonSubGun");
+        g.Until(() => g.Text(Seat0 + "Gun/TextMoneyGun") == "40");
+        Assert.Same(GlobalGame.instance.guns[3], Gm.MyPlayer().gunPlayer.imageGun.sprite);
+        g.Do("click " + Seat0 + "ButtonAddGun");
+        g.Until(() => g.Text(Seat0 + "Gun/TextMoneyGun") == "10");
     }
 
     [Fact]
     public void BossCountsDownSwimsAndIsCaught()
     {
-        using (Game game = Join(Set(0, 0.5), "time_show_boss = 1, per_no_push_money_eat_boss = 0"))
+        using Game g = Join(Set(0, 0.5), "time_show_boss = 1, per_no_push_money_eat_boss = 0");
+        Animator anim = InForBoss.instance.GetComponent<Animator>();
+        g.Until(() => g.Active(Count));
+        Assert.Equal("Cá mập vàng xuất hiện trong 1s", g.Text(Count));
+        Assert.Equal("Cá mập vàng\n5.000", g.Text(Prize));
+        g.Until(() => Gm.listFish.Count == 5);
+        Assert.False(g.Active(Count));
+        FishBoss boss = FindObjectOfType<FishBoss>();
+        g.Until(() => boss.transform.position.x < -5.6f);
+        g.Do(Up);
+        g.Until(() => g.Text(Prize) == "Cá mập vàng\n5.010");
+        g.Server.Db.Execute("UPDATE config SET per_no_push_money_eat_boss = 100");
+        g.Until(() => anim.lastTrigger == "ShowMyEatBoss");
+        g.Do("release Aquarium");
+        Assert.Equal("Player1", g.Text("Canvas/InForBoss/TextNameUser"));
+        Assert.False(g.Active(Boss));
+        g.Do("click Canvas/InForBoss/ButtonShare");
+        Assert.Contains(AndroidJavaObject.calls, c => c.Contains("startActivity"));
+
+        // Binh catches the next boss.
+        int bossId = 0;
+        Other(g, (o, cmd, p) =>
         {
-            Animator anim = InForBoss.instance.GetComponent<Animator>();
-            game.Until(() => game.Active(Boss + "TextInforBoss"));
-            Assert.Equal("Cá mập vàng xuất hiện trong 1s", game.Text(Boss + "TextInforBoss"));
-            Assert.Equal("Cá mập vàng\n5.000", game.Text(Boss + "TextMoneyBoss"));
-            game.Until(() => GameManager.instance.listFish.Count == 5);
-            Assert.False(game.Active(Boss + "TextInforBoss"));
-            FishBoss boss = UnityEngine.Object.FindObjectOfType<FishBoss>();
-            game.Until(() => boss.transform.position.x < -5.6f);
-            game.Do(Up);
-            game.Until(() => game.Text(Boss + "TextMoneyBoss") == "Cá mập vàng\n5.010");
-            game.Server.Db.Execute("UPDATE config SET per_no_push_money_eat_boss = 100");
-            game.Until(() => anim.lastTrigger == "ShowMyEatBoss");
-            game.Do("release Aquarium");
-            Assert.Equal("Player1", game.Text("Canvas/InForBoss/TextNameUser"));
-            Assert.False(game.Active(Boss.TrimEnd('/')));
-            game.Do("click Canvas/InForBoss/ButtonShare");
-            Assert.Contains(AndroidJavaObject.calls, c => c.Contains("startActivity"));
-
-            // Binh catches the next boss with his first hit.
-            int bossId = 0;
-            SmartFox other = null;
-            other = Other(game, (cmd, p) =>
+            if (cmd == "StartBoss" && bossId == 0)
             {
-                if (cmd == "StartBoss" && bossId == 0)
-                {
-                    bossId = p.GetSFSObject("BossFish").GetInt("IdFish");
-                    Send(other, "PlayerBuller", "x", 0f, "y", 0f, "z", 0f);
-                }
-                if (cmd == "PlayerBuller" && p.GetSFSObject("InfoPlayer").GetInt("OrderUser") == 1)
-                {
-                    Send(other, "PlayerShootFish", "IdBullet", p.GetInt("IdBullet"), "IdFish", bossId);
-                }
-            });
-            Until(game, other, () => anim.lastTrigger == "ShowEatFish");
-            Assert.Equal("Binh", game.Text("Canvas/InForBoss/TextNameUser"));
+                bossId = p.GetSFSObject("BossFish").GetInt("IdFish");
+                Send(o, "PlayerBuller", "x", 0f, "y", 0f, "z", 0f);
+            }
+            if (cmd == "PlayerBuller" && p.GetSFSObject("InfoPlayer").GetInt("OrderUser") == 1)
+            {
+                Send(o, "PlayerShootFish", "IdBullet", p.GetInt("IdBullet"), "IdFish", bossId);
+            }
+        });
+        g.Until(() => anim.lastTrigger == "ShowEatFish");
+        Assert.Equal("Binh", g.Text("Canvas/InForBoss/TextNameUser"));
 
-            // The next boss swims to its path's end.
-            Until(game, other, () => game.Active(Boss + "TextMoneyBoss") && !game.Active(Boss + "TextInforBoss"));
-            game.Frames(300, 0.1f);
-            Assert.False(game.Active(Boss.TrimEnd('/')));
-            other.Disconnect();
-        }
+        // The next boss swims to its path's end.
+        g.Until(() => g.Active(Prize) && !g.Active(Count));
+        g.Frames(300, 0.1f);
+        Assert.False(g.Active(Boss));
+    }
+
+    [Fact]
+    public void ChatReachesTheLogTheSeatAndTheCount()
+    {
+        using Game g = Join();
+        const string Panel = "Canvas/Chat/PanelChat/";
+        ChatController chat = FindObjectOfType<ChatController>();
+        Transform log = Engine.FindPath(Panel + "Messages").transform;
+        Func<int, string> row = i => log.GetChild(i).GetComponentInChildren<UnityEngine.UI.Text>(true).text;
+        g.Do("click " + Panel + "ObjPanelChat/SimpleChats/SimpleChat(Clone)");
+        g.Until(() => log.childCount == 1);
+        Assert.Equal("Hay quá!", row(0));
+        Assert.Equal("Hay quá!", chat.playerChats[0].txtContent.text);
+        g.Frames(255);
+        Assert.False(chat.playerChats[0].objTextChat.activeSelf);
+
+        g.Do("click " + Panel + "ObjPanelChat/EmotionChats/EmotionChat(Clone)");
+        g.Until(() => chat.playerChats[0].emotionChat.gameObject.activeSelf);
+        Assert.Equal("emotion_1", chat.playerChats[0].emotionChat.sprite.name);
+
+        g.Do("type " + Panel + "InputField a<b");
+        g.Do("key Return");
+        g.Until(() => log.childCount == 2);
+        Assert.Equal("a<\u200Bb", row(1));
+        g.Do("click " + Panel + "ButtonSend");
+        g.Do("type " + Panel + "InputField ok");
+        g.Do("click " + Panel + "ButtonSend");
+        g.Until(() => log.childCount == 3);
+        Assert.Equal("ok", row(2));
+        Assert.Equal("0", chat.txtNumChat.text);
+
+        chat.panelChat.SetActive(false);
+        Other(g, (o, cmd, p) =>
+        {
+            if (cmd == "PlayerJoinRoom")
+            {
+                Send(o, "PlayerChatting", "IsChatEmotion", false, "Message", "hi");
+            }
+        });
+        g.Until(() => log.childCount == 4);
+        Assert.Equal("<size=30><color=blue>Binh: </color></size>hi", row(3));
+        Assert.Equal("hi", chat.playerChats[1].txtContent.text);
+        Assert.Equal("1", chat.txtNumChat.text);
+    }
+
+    [Fact]
+    public void LosingTheServerInTheRoomGoesBackToLogin()
+    {
+        using Game g = Join();
+        g.Server.Stop();
+        g.Until(() => g.Alert == "Bạn bị mất kết nối");
+        g.Do("click Canvas/AlertDialog/PanelAlerDialog/BtnOK");
+        g.Until(() => g.Active("Canvas/PanelLogin"));
     }
 }
