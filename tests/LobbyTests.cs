@@ -53,7 +53,7 @@ public class LobbyTests
     {
         using (Game game = Home())
         {
-            Assert.Contains(Debug.logged, l => l.StartsWith("don't get image"));
+            game.Until(() => Debug.logged.Exists(l => l.StartsWith("don't get image")));
             Assert.True(game.Active("Canvas/Home/ButtonShop"));
             Assert.Equal(Color.white, HomeController.instance.imgButtonAds.color);
             game.Server.Db.Execute("UPDATE config SET is_active_get_card = 0; UPDATE user SET money_user = 20000");

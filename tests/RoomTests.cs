@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using FishServer;
 using Sfs2X;
 using Sfs2X.Core;
@@ -141,7 +142,8 @@ public class RoomTests
         g.Frames(30);
         Assert.Equal("5.960", g.Text(Seat0 + "TextMoneyUser"));
         Assert.Equal(315, me.tfGun.eulerAngles.z, 1);
-        Vector3 at = FindObjectOfType<Bullet>().transform.position;
+        // The last shot's bullet: the one least far along its way.
+        Vector3 at = Array.ConvertAll(FindObjectsOfType<Bullet>(), b => b.transform.position).MinBy(p => p.x);
         Assert.True(at.x > -5 && at.y - at.x > -3.1f);
         Assert.Contains(SoundManager.Instance.shortSources, s => s.clip == SoundManager.Instance.audioGunFire[0]);
 
