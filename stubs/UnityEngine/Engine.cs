@@ -206,11 +206,12 @@ namespace UnityEngine
 
         private static void Physics()
         {
-            foreach (Rigidbody2D rb in objects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Rigidbody2D>()).ToArray())
+            GameObject[] active = objects.Where(g => g.activeInHierarchy).ToArray();
+            foreach (Rigidbody2D rb in active.SelectMany(g => g.GetComponents<Rigidbody2D>()))
             {
                 rb.transform.position += (Vector3)(rb.velocity * Time.deltaTime);
             }
-            Collider2D[] cols = objects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Collider2D>()).Where(c => c.enabled).ToArray();
+            Collider2D[] cols = active.SelectMany(g => g.GetComponents<Collider2D>()).Where(c => c.enabled).ToArray();
             HashSet<(Collider2D, Collider2D)> now = new HashSet<(Collider2D, Collider2D)>();
             List<(Collider2D, Collider2D)> enter = new List<(Collider2D, Collider2D)>();
             for (int i = 0; i < cols.Length; i++)
