@@ -7,10 +7,14 @@
 //             Canvas/Ranking/PanelRanking/ParentItem; Canvas/Reward/PanelReward/ButtonVina; Canvas/Setting/ButtonLogout;
 //             Canvas/Purchase/PanelPurchase/InputSeriCard, .../ButtonSend; Canvas/ToolAdmin/ButtonAdmin (--admin),
 //             Canvas/ToolAdmin/PanelAdmin/TabReward..TabUser, PanelAdmin/PanelUser/InputIDUser, .../ButtonSearch,
-//             PanelAdmin/PanelWatchInforUser/InputMoney, .../ButtonAddMoney
+//             PanelAdmin/PanelWatchInforUser/InputMoney, .../ButtonAddMoney; Canvas/Event/BtnEvent (opens PanelEvent);
+//             Canvas/Home/ButtonRoll (opens the wheel), Canvas/Roll/ButtonRoll, Canvas/Roll/Condition/ButtonOK
 //   GamePlay: Aquarium (press Aquarium X Y / release Aquarium), Canvas/ButtonLeave, Players/Player0..3/UI/TextMoneyUser,
-//             Players/PlayerN/UI/ButtonAddGun, Canvas/Chat/PanelChat/InputField, Canvas/Chat/PanelChat/ButtonSend
-//   Every scene: Canvas/AlertDialog, Canvas/Toast/PanelToast/TxtContent, Canvas/Loading/PanelLoading.
+//             Players/PlayerN/UI/ButtonAddGun, Canvas/Chat/PanelChat/InputField, Canvas/Chat/PanelChat/ButtonSend, Bubbles
+//   Every scene: Canvas/AlertDialog, Canvas/Toast/PanelToast/TxtContent, Canvas/Loading/PanelLoading/IconLoading.
+// Effects: Home's TextNameUser (Gradient), TextMoneyUser (Outline8), TextIDUser (CircleOutline), ButtonShop
+// (EffectTwoImage), Canvas/Reward/PanelReward (EffectScale); GamePlay's Bubbles (PPFXRandomPosition), each fish's
+// Trail (SWS.PathIndicator).
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -81,6 +85,7 @@ public static class GameScenes
         LoadingController loading = Add<LoadingController>("Loading", parent);
         loading.PanelLoading = Go("PanelLoading", loading.transform, false);
         loading.iconLoading = Go("IconLoading", loading.PanelLoading.transform);
+        loading.iconLoading.AddComponent<LoadingIcon>().icon = loading.iconLoading;
         return loading;
     }
 
@@ -173,6 +178,7 @@ public static class GameScenes
         EventManager events = Add<EventManager>("Event", canvas);
         events.prefabEvent = EventRow("ItemEvent", nameof(ModelEvent.OnClickModel));
         events.panelEvent = Go("PanelEvent", events.transform, false);
+        events.btnEvent = Btn("BtnEvent", events.transform, events.panelEvent, "SetActive", true).gameObject;
         Inspector.Fill(events, events.panelEvent.transform,
             "textNameEvent", "textContentEvent", "btnUserSendCode", "btnUserFindCode", "inputGirlCode");
         Inspector.Fill(events);
@@ -190,6 +196,7 @@ public static class GameScenes
         Btn("ButtonVina", shop, reward, nameof(RewardController.OnSelectTypeTelcom), "vina");
         Inspector.Fill(reward, shop);
         Close(reward.panelReward);
+        shop.gameObject.AddComponent<EffectScale>();
 
         SettingController setting = Add<SettingController>("Setting", canvas);
         setting.gameObject.AddComponent<Animator>();
@@ -208,9 +215,29 @@ public static class GameScenes
         Btn("ButtonPurchase", h, home, nameof(HomeController.ShowPuchase));
         Btn("ButtonRating", h, home, nameof(HomeController.OnRatingApp));
         Btn("ButtonFanpage", h, home, nameof(HomeController.OnClickFanpage));
+        Btn("ButtonRoll", h, Wheel(canvas), "SetActive", true);
+        home.buttonGetCardCard.AddComponent<Image>();
+        Inspector.Fill(home.buttonGetCardCard.AddComponent<EffectTwoImage>());
         Inspector.Fill(home);
+        home.textNameUser.gameObject.AddComponent<Gradient>();
+        home.textMoneyUser.gameObject.AddComponent<Outline8>();
+        home.textIDUser.gameObject.AddComponent<CircleOutline>();
 
         BuildAdmin(canvas);
+    }
+
+    // The reward wheel, opened from Home; its spin sounds play at Quay_dze.
+    static GameObject Wheel(Transform canvas)
+    {
+        Roll roll = Add<Roll>("Roll", canvas, false);
+        roll.gameObject.AddComponent<Animation>();
+        Go("Quay_dze", roll.transform);
+        roll.Roll_condition = Go("Condition", roll.transform, false);
+        roll.panel_result = Go("Result", roll.transform, false);
+        Btn("ButtonRoll", roll.transform, roll, "onClickRoll");
+        Btn("ButtonOK", roll.Roll_condition.transform, roll, "onClickConditionOK");
+        Close(roll.gameObject);
+        return Inspector.Fill(roll).gameObject;
     }
 
     // Always present (its Start hides it unless isAdmin); the event and user tools only with --admin.
@@ -319,6 +346,9 @@ public static class GameScenes
         fish.bubble = Go("Bubble", fish.transform, false);
         fish.spriteFish = Add<SpriteRenderer>("SpriteFish", fish.transform);
         fish.spriteFish.sprite = Inspector.Blank(name);
+        // Its trail shows which way it heads.
+        Add<ParticleSystem>("Trail", fish.transform);
+        fish.gameObject.AddComponent<SWS.PathIndicator>();
         return Inspector.Fill(fish);
     }
 
@@ -402,6 +432,11 @@ public static class GameScenes
         }
         Inspector.Fill(game);
         Btn("ButtonLeave", canvas, game, nameof(GameManager.LeaveRoom));
+
+        PPFXRandomPosition bubbles = Add<PPFXRandomPosition>("Bubbles");
+        bubbles.amplitude = new Vector2(0.005f, 0.01f);
+        bubbles.turbulence = new Vector2(1, 2);
+        bubbles.xAxis = bubbles.yAxis = true;
 
         Aquarium aquarium = Add<Aquarium>("Aquarium");
         aquarium.eventSelect.AddPersistentListener(game, nameof(GameManager.OnAquarium));

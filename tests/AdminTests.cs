@@ -73,7 +73,7 @@ public class AdminTests
     {
         using (Game game = new Game(admin: true))
         {
-            game.Server.Db.Execute(Minh + Requests + "(1, 1, 0), (1, 2, 0), (1, 3, 0)");
+            game.Server.Db.Execute(Minh + Requests + "(1, 1, 0), (2, 2, 0), (1, 3, 0)");
             Open(game);
             Assert.Equal(3, Kids(L).childCount);
             Assert.Equal("Minh", Cell(L, 0, "TextNameUser"));
@@ -100,13 +100,15 @@ public class AdminTests
             Assert.Equal(1, Db(game, "SELECT state FROM reward_request WHERE id_request_reward = 1"));
             Assert.Equal(1, Db(game, "SELECT COUNT(*) FROM mail WHERE id_user = 1 AND content LIKE '%Seri: 222%'"));
 
+            // The refused request is the admin's own: Home shows the refund at once.
+            long refunded = Db(game, "SELECT money_user + money_change FROM user, reward WHERE id_user = 2 AND id_reward = 2");
             Click(game, L + "/ItemReward(Clone)/ButtonSendCard");
             Click(game, A + "ButtonQuickCancel");
             Click(game, A + "ButtonNotAccept");
             Click(game, Ok);
             game.Until(() => Kids(L).childCount == 1);
             Assert.Equal(-1, Db(game, "SELECT state FROM reward_request WHERE id_request_reward = 2"));
-            Assert.Equal(1000 + Db(game, "SELECT money_change FROM reward WHERE id_reward = 2"), Db(game, "SELECT money_user FROM user WHERE id_user = 1"));
+            game.Until(() => game.Text("Canvas/Home/TextMoneyUser") == Utility.ConvertMoneyFormat(refunded));
 
             Click(game, L + "/ItemReward(Clone)/ButtonSendCard");
             Click(game, A + "ButtonAutoAccept");

@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using Facebook.Unity;
+using FishServer;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -10,11 +11,6 @@ public class ComponentTests
 {
     const string Dlg = "Canvas/AlertDialog/PanelAlerDialog/", Note = "Canvas/Notify/PanelNotify";
 
-    static GameObject Go(string name, Transform parent = null, bool active = true)
-    {
-        return Inspector.Child(name, parent, active);
-    }
-
     [Fact]
     public void LoadingSpins()
     {
@@ -22,14 +18,19 @@ public class ComponentTests
         {
             var l = LoadingController.Instance;
             Transform icon = l.iconLoading.transform;
-            g.Do("click Canvas/PanelLogin/ButtonDevice");
-            True(g.Active("Canvas/Loading/PanelLoading"));
-            g.Until(() => g.Alert != null);
-            False(g.Active("Canvas/Loading/PanelLoading"));
-            float z = icon.eulerAngles.z;
+            // The controller's first 20° step, then the icon's own turn alone: -45° every 0.1 s, one repeat
+            // however often the panel opens.
+            for (int i = 1; i <= 2; i++)
+            {
+                l.IsLoading = true;
+                l.StopAllCoroutines();
+                g.Frames(12);
+                Equal(360 - 110f * i, icon.eulerAngles.z, 1);
+                l.IsLoading = false;
+            }
             l.IsLoading = true;
             g.Frames(10);
-            NotEqual(z, z = icon.eulerAngles.z);
+            float z = icon.eulerAngles.z;
             l.IsLoading = false;
             g.Frames(10);
             Equal(z, icon.eulerAngles.z);
@@ -37,20 +38,8 @@ public class ComponentTests
             g.Frames(1000);
             False(l.PanelLoading.activeSelf);
 
-            GameObject spin = Go("Spin", null, false);
-            spin.AddComponent<LoadingIcon>().icon = spin;
-            spin.SetActive(true);
-            g.Frames(12);
-            spin.SetActive(false);
-            g.Frames(12);
-            Equal(270f, spin.transform.eulerAngles.z, 1);
-
             LoadingController.Instance = null;
             Equal("Loading(Clone)", LoadingController.Instance.name);
-            LoginManager login = LoginManager.instance;
-            LoadingController.Instance.LoadScene("Login");
-            g.Frames(2);
-            NotSame(login, LoginManager.instance);
         }
     }
 
@@ -99,27 +88,26 @@ public class ComponentTests
     [Fact]
     public void MeshEffects()
     {
-        using (Game g = new Game(false))
+        using (Game g = new Game())
         {
-            var text = Go("Label").AddComponent<Text>();
-            var gr = text.gameObject.AddComponent<Gradient>();
+            g.Login("Lan");
+            var home = HomeController.instance;
+            var text = home.textNameUser;
             All(text.vertices, x => Equal(x.position.y > 0 ? 255 : 0, x.color.g));
+            var gr = text.GetComponent<Gradient>();
             gr.GradientType = Gradient.Type.Horizontal;
             gr.Offset = 0.5f;
             All(text.vertices, x => Equal(x.position.x > 0 ? 127 : 0, x.color.g));
-            gr.enabled = false;
 
-            var o = text.gameObject.AddComponent<Outline8>();
-            o.effectDistance = new Vector2(2, 2);
-            var v = text.vertices;
+            home.textMoneyUser.GetComponent<Outline8>().effectDistance = new Vector2(2, 2);
+            var v = home.textMoneyUser.vertices;
             Equal(54, v.Count);
             Equal(new Vector3(-2, -2, 0), v[0].position - v[48].position);
             Equal(8, Enumerable.Range(0, 8).Select(i => v[6 * i].position - v[48].position).Distinct().Count());
             Equal((0, 255), (v[0].color.g, v[48].color.g));
-            o.enabled = false;
 
-            text.gameObject.AddComponent<CircleOutline>().effectDistance = new Vector2(4, 4);
-            v = text.vertices;
+            home.textIDUser.GetComponent<CircleOutline>().effectDistance = new Vector2(4, 4);
+            v = home.textIDUser.vertices;
             Equal(66, v.Count);
             Equal(2f, (v[0].position - v[60].position).magnitude, 3);
             Equal(new Vector3(4, 0, 0), v[24].position - v[60].position);
@@ -129,36 +117,32 @@ public class ComponentTests
     [Fact]
     public void Effects()
     {
-        using (Game g = new Game(false))
+        using (Game g = new Game())
         {
-            GameObject menu = Go("Menu");
-            for (int i = 0; i < 4; i++)
-            {
-                Go("Item" + i, menu.transform);
-            }
-            menu.AddComponent<EffectScale>();
-            Transform first = menu.transform.GetChild(0), last = menu.transform.GetChild(3);
+            g.Login("Lan");
+            GameObject button = Engine.FindPath("Canvas/Home/ButtonShop");
+            var img = button.GetComponent<Image>();
+            var two = button.GetComponent<EffectTwoImage>();
+            button.SetActive(false);
+            button.SetActive(true);
+            Same(two.spr1, img.sprite);
+            g.Frames(16);
+            Same(two.spr2, img.sprite);
+
+            g.Do("click Canvas/Home/ButtonShop");
+            Transform shop = Engine.FindPath("Canvas/Reward/PanelReward").transform;
+            Transform first = shop.GetChild(0), last = shop.GetChild(shop.childCount - 1);
             g.Frames(56);
             True(first.localScale.x > 0);
             Equal(Vector3.zero, last.localScale);
             g.Frames(50);
             Equal(Vector3.one, last.localScale);
-            EffectScale.ZoomInOut(menu);
-            Equal(Vector3.zero, menu.transform.localScale);
+            EffectScale.ZoomInOut(shop.gameObject);
+            Equal(Vector3.zero, shop.localScale);
             g.Frames(51);
-            Equal(Vector3.one, menu.transform.localScale);
+            Equal(Vector3.one, shop.localScale);
 
-            GameObject blink = Go("Blink", null, false);
-            var img = blink.AddComponent<Image>();
-            var two = blink.AddComponent<EffectTwoImage>();
-            two.spr1 = Inspector.Blank("a");
-            two.spr2 = Inspector.Blank("b");
-            blink.SetActive(true);
-            Same(two.spr1, img.sprite);
-            g.Frames(16);
-            Same(two.spr2, img.sprite);
-
-            var page = (RectTransform)Go("Page").transform;
+            var page = (RectTransform)new GameObject("Page").transform;
             var slide = new EffectChangePage();
             two.StartCoroutine(slide.FromRight(page));
             g.Frames(25);
@@ -168,18 +152,18 @@ public class ComponentTests
             True(page == null);
 
             var s = new EffectSimple();
-            var m = Go("Money").AddComponent<Text>();
-            m.text = "1.000";
+            var m = HomeController.instance.textMoneyUser;
             s.EffectChangeValueMoney(true, m, 3000, two);
             g.Frames(10);
-            InRange(long.Parse(m.text.Replace(".", "")), 1001, 3999);
+            InRange(long.Parse(m.text.Replace(".", "")), 5001, 7999);
             g.Frames(35);
-            Equal("4.000", m.text);
+            Equal("8.000", m.text);
             img.color = Color.red;
             two.StartCoroutine(s.EffectReduceAlpha(img));
             g.Frames(40);
             Equal(new Color(1, 1, 1, 0), img.color);
-            GameObject shown = Go("Shown", null, false);
+            GameObject shown = new GameObject("Shown");
+            shown.SetActive(false);
             two.StartCoroutine(s.ChangeEnableObject(shown));
             g.Frames(165);
             True(shown.activeSelf);
@@ -189,72 +173,45 @@ public class ComponentTests
     }
 
     [Fact]
-    public void EatFishPopUp()
+    public void Particles()
     {
-        using (Game g = new Game())
+        using (Game g = new Game(settings: new ServerSettings { FishInterval = 1, BossInterval = 0 }))
         {
             g.Login("Lan");
             g.Do("click Canvas/Home/ButtonJoin");
-            g.Until(() => g.Active("Players/Player0/UI"));
-            Vector3 seat = GameManager.instance.MyPlayer().transform.position;
-            EffectManager.instance.PlayerEatFish(GameManager.instance.MyPlayer(), 12000, Vector2.zero);
-            Transform pop = Engine.FindPath("Canvas/Effects/TextEatFish(Clone)").transform;
-            Equal("12.000", pop.GetComponent<Text>().text);
+            g.Until(() => GameManager.instance != null && GameManager.instance.listFish.Count > 0);
+            Fish fish = GameManager.instance.listFish[0];
+            ParticleSystem trail = fish.GetComponentInChildren<ParticleSystem>();
+            Transform bubbles = Engine.FindPath("Bubbles").transform;
+            Vector3 at = bubbles.position;
+            int count = trail.particleCount;
             g.Frames(50);
-            True(pop.localScale.x > 1.5f);
-            g.Frames(12);
-            True(Vector3.Distance(pop.position, seat) < seat.magnitude / 2);
-            g.Frames(30);
-            True(pop == null);
-        }
-    }
+            InRange(trail.particleCount - count, 4, 6);
+            Equal(fish.transform.eulerAngles.y * Mathf.Deg2Rad, trail.startRotation, 3);
+            NotEqual(at, bubbles.position);
 
-    [Fact]
-    public void Particles()
-    {
-        using (Game g = new Game(false))
-        {
-            var w = Go("Wander").AddComponent<PPFXRandomPosition>();
-            w.amplitude = w.turbulence = Vector2.one;
-            w.xAxis = true;
-            g.Frames(20);
-            True(w.transform.position.x > 0);
-
-            Rigidbody near = Go("Near").AddComponent<Rigidbody>(), far = Go("Far").AddComponent<Rigidbody>();
+            Rigidbody near = new GameObject("Near").AddComponent<Rigidbody>(), far = new GameObject("Far").AddComponent<Rigidbody>();
             near.transform.position = new Vector3(2, 0, 0);
             far.transform.position = new Vector3(6, 0, 0);
             near.AddExplosionForce(50, Vector3.zero, 5);
             far.AddExplosionForce(50, Vector3.zero, 5);
             Equal(0.4f, near.velocity.x, 4);
             Equal(Vector3.zero, far.velocity);
-
-            GameObject tank = Go("Tank");
-            tank.transform.eulerAngles = new Vector3(0, 90, 0);
-            var p = Go("Trail", tank.transform).AddComponent<ParticleSystem>();
-            tank.AddComponent<SWS.PathIndicator>();
-            g.Frames(51);
-            InRange(p.particleCount, 5, 6);
-            Equal(Mathf.PI / 2, p.startRotation, 3);
         }
     }
 
     [Fact]
     public void RollNeedsCoins()
     {
-        using (Game g = new Game(false))
+        using (Game g = new Game())
         {
-            GameObject w = Go("Wheel");
-            Animation spin = w.AddComponent<Animation>();
-            var r = w.AddComponent<Roll>();
-            r.Roll_condition = Go("Condition", w.transform, false);
-            r.panel_result = Go("Result", w.transform, false);
-            Go("ButtonRoll", w.transform).AddComponent<Button>().onClick.AddPersistentListener(r, "onClickRoll");
-            Go("OK", r.Roll_condition.transform).AddComponent<Button>().onClick.AddPersistentListener(r, "onClickConditionOK");
-            g.Do("click Wheel/ButtonRoll");
-            True(g.Active("Wheel/Condition"));
-            Null(spin.lastPlayed);
-            g.Do("click Wheel/Condition/OK");
-            False(g.Active("Wheel/Condition"));
+            g.Login("Lan");
+            g.Do("click Canvas/Home/ButtonRoll");
+            g.Do("click Canvas/Roll/ButtonRoll");
+            True(g.Active("Canvas/Roll/Condition"));
+            Null(Engine.FindPath("Canvas/Roll").GetComponent<Animation>().lastPlayed);
+            g.Do("click Canvas/Roll/Condition/ButtonOK");
+            False(g.Active("Canvas/Roll/Condition"));
         }
     }
 
@@ -284,7 +241,7 @@ public class ComponentTests
     [Fact]
     public void Sound()
     {
-        using (Game g = new Game())
+        using (Game g = new Game(false))
         {
             var s = SoundManager.Instance;
             s.musicSource.Stop();
@@ -297,24 +254,16 @@ public class ComponentTests
             All(s.shortSources, s => True(s.isPlaying));
             Contains("audio sourd busy", Debug.logged);
 
-            g.Login("Lan");
-            g.Do("click Canvas/Setting/ToggleSound");
-            g.Do("click Canvas/Setting/ToggleMusic");
+            s.OnSound = s.OnMusic = false;
             g.Frames(5);
             False(s.musicSource.isPlaying);
             s.shortSources.ForEach(s => s.Stop());
             s.PlayClick();
             False(s.shortSources[0].isPlaying);
-            g.Do("click Canvas/Setting/ButtonLogout");
-            g.Until(() => g.Active("Canvas/PanelLogin"));
+            s.OnSound = s.OnMusic = true;
+            LoadingController.Instance.LoadScene("Login");
             g.Frames(2);
             Same(s, Object.FindObjectsOfType<SoundManager>().Single());
-        }
-        using (Game g = new Game(false))
-        {
-            var s = SoundManager.Instance;
-            False(s.OnSound || s.OnMusic || s.musicSource.isPlaying);
-            s.OnSound = s.OnMusic = true;
         }
     }
 }

@@ -1,8 +1,8 @@
 using System;
-using Sfs2X.Entities.Data;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Game;
 
 public class LobbyTests
 {
@@ -36,16 +36,6 @@ public class LobbyTests
             count += row.gameObject.activeSelf ? 1 : 0;
         }
         return count;
-    }
-
-    static SFSObject Obj(params object[] pairs)
-    {
-        SFSObject obj = new SFSObject();
-        for (int i = 0; i < pairs.Length; i += 2)
-        {
-            obj.Put((string)pairs[i], pairs[i + 1]);
-        }
-        return obj;
     }
 
     [Fact]
@@ -85,7 +75,7 @@ public class LobbyTests
             game.Until(() => game.Server.Db.Query("SELECT * FROM mail").Count == 1);
 
             game.Server.Db.Execute(insert + "(1, 'C', 'c', 'Admin', 1, 0)");
-            game.Server.Push(1, "NewMail", new SFSObject());
+            game.Server.Push(1, "NewMail", Obj());
             game.Until(() => Rows(list) == 2);
             Assert.Contains(SoundManager.Instance.shortSources, s => s.isPlaying && s.clip == SoundManager.Instance.audioMail);
         }
@@ -128,6 +118,9 @@ public class LobbyTests
             game.Until(() => game.Alert == "Mã đã được sử dụng");
             game.Do("click " + panel + "BtnUserFindCode");
             Assert.Equal("http://example.com/code", Application.lastOpenedURL);
+            game.Do("click " + panel + "ButtonClose");
+            game.Do("click Canvas/Event/BtnEvent");
+            Assert.True(game.Active("Canvas/Event/PanelEvent"));
         }
     }
 

@@ -10,6 +10,7 @@ using Sfs2X.Requests;
 using UnityEngine;
 using Xunit;
 using static UnityEngine.Object;
+using static Game;
 
 public class RoomTests
 {
@@ -63,16 +64,6 @@ public class RoomTests
         }
     }
 
-    static SFSObject Obj(params object[] pairs)
-    {
-        SFSObject p = new SFSObject();
-        for (int i = 0; i < pairs.Length; i += 2)
-        {
-            p.Put((string)pairs[i], pairs[i + 1]);
-        }
-        return p;
-    }
-
     static void Send(SmartFox sfs, string cmd, params object[] pairs) => sfs.Send(new ExtensionRequest(cmd, Obj(pairs)));
 
     [Fact]
@@ -113,9 +104,13 @@ public class RoomTests
     [Fact]
     public void FishSwimsItsPathBackwardsAndLeaves()
     {
-        using Game g = Join(Set(60, 0));
+        // The first fish comes one interval after the room opens; then no more.
+        ServerSettings settings = Set(2, 0);
+        using Game g = Join(settings);
         List<Fish> fishes = Gm.listFish;
+        Assert.Empty(fishes);
         g.Until(() => fishes.Count == 1);
+        settings.FishInterval = 0;
         Fish fish = fishes[0];
         g.Frames(1);
         Assert.StartsWith("Fish3", fish.name);
@@ -166,9 +161,11 @@ public class RoomTests
     [Fact]
     public void ABulletCatchesAFishAndBouncesOffTheBorders()
     {
-        using Game g = Join(Set(60, 0));
+        ServerSettings settings = Set(2, 0);
+        using Game g = Join(settings);
         List<Fish> fishes = Gm.listFish;
         g.Until(() => fishes.Count == 1);
+        settings.FishInterval = 0;
         Fish fish = fishes[0];
         g.Until(() => fish.transform.position.x < -5.6f);
         g.Do(Up);

@@ -117,7 +117,8 @@ namespace FishServer
             else if (type == -1)
             {
                 Db.Execute("UPDATE reward_request SET state = -1 WHERE id_request_reward = $q", "$q", q.GetInt("id_request_reward"));
-                AddMoney(q.GetInt("id_user"), q.GetInt("money_change"), "Hoàn trả đổi thẻ " + q.GetUtfString("name_card"));
+                long money = AddMoney(q.GetInt("id_user"), q.GetInt("money_change"), "Hoàn trả đổi thẻ " + q.GetUtfString("name_card"));
+                Push(q.GetInt("id_user"), "CharngingCard", Obj("money_user", money));
                 Mail(q.GetInt("id_user"), "Hủy đổi thẻ", content);
             }
             else

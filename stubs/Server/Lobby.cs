@@ -46,9 +46,9 @@ namespace FishServer
             int id;
             if (user == null)
             {
-                string avatar = type == 2 ? "https://graph.facebook.com/" + idLogin + "/picture?type=large" : "";
-                id = (int)Db.Insert("INSERT INTO user (id_login, type_login, name_user, url_avatar) VALUES ($l, $t, $n, $a)",
-                    "$l", idLogin, "$t", type, "$n", name, "$a", avatar);
+                // The stand-in knows no pictures: every new user's avatar address stays empty.
+                id = (int)Db.Insert("INSERT INTO user (id_login, type_login, name_user) VALUES ($l, $t, $n)",
+                    "$l", idLogin, "$t", type, "$n", name);
                 if (name == "")
                 {
                     Db.Execute("UPDATE user SET name_user = $n WHERE id_user = $id", "$n", "Player" + id, "$id", id);

@@ -92,7 +92,7 @@ namespace FishServer
             Room r = rooms.Find(x => Array.IndexOf(x.Seats, null) >= 0);
             if (r == null)
             {
-                r = new Room { Map = Settings.Random.Next(3), NextFish = Now, NextBoss = Now + Settings.BossInterval };
+                r = new Room { Map = Settings.Random.Next(3), NextFish = Now + Settings.FishInterval, NextBoss = Now + Settings.BossInterval };
                 rooms.Add(r);
             }
             s.Room = r;
