@@ -1,7 +1,7 @@
 // Stand-in for Unity Ads: no ad network; Show logs the placement and reports Finished at once.
 namespace UnityEngine.Advertisements
 {
-    public enum ShowResult { Failed, Skipped, Finished }
+    public enum ShowResult { Finished }
 
     public class ShowOptions
     {
@@ -10,8 +10,6 @@ namespace UnityEngine.Advertisements
 
     public static class Advertisement
     {
-        public static bool IsReady(string placementId = null) => true;
-
         public static void Show(string placementId, ShowOptions options)
         {
             Debug.Log("[ads] showing " + placementId);

@@ -1,5 +1,5 @@
 // Stand-in for DOTween's DG.Tweening.Ease enum (only the enum is used by the game scripts).
 namespace DG.Tweening
 {
-    public enum Ease { Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic, InBack, OutBack, InOutBack }
+    public enum Ease { Linear }
 }

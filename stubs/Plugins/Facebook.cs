@@ -1,6 +1,6 @@
 // Stand-in for the Facebook SDK for Unity (sign-in, Graph API calls, app requests) and its MiniJSON parser.
 // The signed-in account comes from FB.StandInAccount or the env var FB_STANDIN_ACCOUNT ("id:name");
-// with none, login is cancelled and nothing is signed in.
+// with none, login fails and nothing is signed in.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -17,12 +17,11 @@ namespace Facebook.Unity
 
     public delegate void FacebookDelegate<T>(T result) where T : IResult;
 
-    public enum HttpMethod { GET, POST, DELETE }
+    public enum HttpMethod { GET, POST }
 
     public interface IResult
     {
         string Error { get; }
-        bool Cancelled { get; }
         string RawResult { get; }
         IDictionary<string, object> ResultDictionary { get; }
     }
@@ -38,7 +37,6 @@ namespace Facebook.Unity
     class Result : ILoginResult, IGraphResult
     {
         public string Error { get; init; }
-        public bool Cancelled { get; init; }
         public string RawResult { get; init; }
         public IDictionary<string, object> ResultDictionary => RawResult == null ? null : MiniJSON.Json.Deserialize(RawResult) as IDictionary<string, object>;
 
@@ -85,7 +83,7 @@ namespace Facebook.Unity
             Debug.Log("[FB] login (" + string.Join(",", permissions) + ") as " + (acc ?? "nobody"));
             if (string.IsNullOrEmpty(acc))
             {
-                callback(new Result { Error = "not signed in", Cancelled = true });
+                callback(new Result { Error = "not signed in" });
                 return;
             }
             loggedIn = true;

@@ -8,9 +8,9 @@ using UnityEngine.UI;
 
 public class iTween : MonoBehaviour
 {
-    public enum EaseType { linear, easeInQuad, easeOutQuad, easeInOutQuad, easeInSine, easeOutSine, easeInOutSine, easeInBack, easeOutBack, easeOutExpo }
+    public enum EaseType { linear, easeOutQuad, easeOutBack, easeOutExpo }
 
-    public enum LoopType { none, loop, pingPong }
+    public enum LoopType { none }
 
     float time, delay, elapsed;
     EaseType ease;
@@ -178,13 +178,7 @@ public class iTween : MonoBehaviour
 
     static float Ease(EaseType e, float t) => t >= 1 ? 1 : e switch
     {
-        EaseType.easeInQuad => t * t,
         EaseType.easeOutQuad => t * (2 - t),
-        EaseType.easeInOutQuad => t < 0.5f ? 2 * t * t : 1 - 2 * (1 - t) * (1 - t),
-        EaseType.easeInSine => 1 - MathF.Cos(t * MathF.PI / 2),
-        EaseType.easeOutSine => MathF.Sin(t * MathF.PI / 2),
-        EaseType.easeInOutSine => (1 - MathF.Cos(t * MathF.PI)) / 2,
-        EaseType.easeInBack => t * t * (2.70158f * t - 1.70158f),
         EaseType.easeOutBack => 1 + (t - 1) * (t - 1) * (2.70158f * (t - 1) + 1.70158f),
         EaseType.easeOutExpo => 1 - MathF.Pow(2, -10 * t),
         _ => t

@@ -1,4 +1,4 @@
-// Stand-in for the SmartFox client API (Sfs2X): events, requests, user and connection settings.
+// Stand-in for the SmartFox client API (Sfs2X): events, requests and connection settings.
 using System.Collections.Generic;
 using Sfs2X.Entities.Data;
 using Sfs2X.Protocol;
@@ -34,21 +34,6 @@ namespace Sfs2X.Core
 
         public SFSEvent(string type, Dictionary<string, object> args) : base(type, args)
         {
-        }
-    }
-}
-
-namespace Sfs2X.Entities
-{
-    public class User
-    {
-        public int Id { get; }
-        public string Name { get; }
-
-        public User(int id, string name)
-        {
-            Id = id;
-            Name = name;
         }
     }
 }

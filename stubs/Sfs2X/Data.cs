@@ -8,43 +8,21 @@ namespace Sfs2X.Entities.Data
 {
     public interface ISFSObject
     {
-        bool ContainsKey(string key);
         string[] GetKeys();
-        int Size();
         object Get(string key);
-        void Put(string key, object value);
         int GetInt(string key);
         long GetLong(string key);
-        float GetFloat(string key);
-        double GetDouble(string key);
-        bool GetBool(string key);
         string GetUtfString(string key);
-        int[] GetIntArray(string key);
-        ISFSObject GetSFSObject(string key);
-        ISFSArray GetSFSArray(string key);
-        void PutInt(string key, int value);
-        void PutLong(string key, long value);
-        void PutFloat(string key, float value);
-        void PutDouble(string key, double value);
-        void PutBool(string key, bool value);
         void PutUtfString(string key, string value);
-        void PutIntArray(string key, int[] value);
         void PutSFSObject(string key, ISFSObject value);
-        void PutSFSArray(string key, ISFSArray value);
     }
 
     public class SFSObject : ISFSObject
     {
         readonly Dictionary<string, object> values = new Dictionary<string, object>();
 
-        public static SFSObject NewInstance()
-        {
-            return new SFSObject();
-        }
-
         public bool ContainsKey(string key) { return values.ContainsKey(key); }
         public string[] GetKeys() { return new List<string>(values.Keys).ToArray(); }
-        public int Size() { return values.Count; }
         public object Get(string key) { return values.TryGetValue(key, out object v) ? v : null; }
         public void Put(string key, object value) { values[key] = value; }
 
@@ -66,7 +44,6 @@ namespace Sfs2X.Entities.Data
         public int GetInt(string key) { return Value<int>(key); }
         public long GetLong(string key) { return Value<long>(key); }
         public float GetFloat(string key) { return Value<float>(key); }
-        public double GetDouble(string key) { return Value<double>(key); }
         public bool GetBool(string key) { return Value<bool>(key); }
         public string GetUtfString(string key) { return Ref<string>(key); }
         public int[] GetIntArray(string key) { return Ref<int[]>(key); }
@@ -78,21 +55,12 @@ namespace Sfs2X.Entities.Data
         public void PutDouble(string key, double value) { values[key] = value; }
         public void PutBool(string key, bool value) { values[key] = value; }
         public void PutUtfString(string key, string value) { values[key] = value; }
-        public void PutIntArray(string key, int[] value) { values[key] = value; }
         public void PutSFSObject(string key, ISFSObject value) { values[key] = value; }
-        public void PutSFSArray(string key, ISFSArray value) { values[key] = value; }
     }
 
     public interface ISFSArray : IEnumerable
     {
         int Count { get; }
-        int Size();
-        void Add(object value);
-        void AddInt(int value);
-        void AddUtfString(string value);
-        void AddSFSObject(ISFSObject value);
-        int GetInt(int index);
-        string GetUtfString(int index);
         ISFSObject GetSFSObject(int index);
     }
 
@@ -100,19 +68,9 @@ namespace Sfs2X.Entities.Data
     {
         readonly List<object> items = new List<object>();
 
-        public static SFSArray NewInstance()
-        {
-            return new SFSArray();
-        }
-
         public int Count { get { return items.Count; } }
-        public int Size() { return items.Count; }
         public void Add(object value) { items.Add(value); }
-        public void AddInt(int value) { items.Add(value); }
-        public void AddUtfString(string value) { items.Add(value); }
         public void AddSFSObject(ISFSObject value) { items.Add(value); }
-        public int GetInt(int index) { return (int)items[index]; }
-        public string GetUtfString(int index) { return (string)items[index]; }
         public ISFSObject GetSFSObject(int index) { return (ISFSObject)items[index]; }
         public IEnumerator GetEnumerator() { return items.GetEnumerator(); }
     }

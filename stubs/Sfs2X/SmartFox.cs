@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Net.Sockets;
 using System.Threading;
 using Sfs2X.Core;
-using Sfs2X.Entities;
 using Sfs2X.Entities.Data;
 using Sfs2X.Protocol;
 using Sfs2X.Requests;
@@ -24,7 +23,6 @@ namespace Sfs2X
         volatile bool manual;
 
         public bool IsConnected { get { return connected; } }
-        public User MySelf { get; private set; }
 
         public void Connect(ConfigData cfg)
         {
@@ -72,7 +70,6 @@ namespace Sfs2X
             connected = false;
             client.Close();
             client = null;
-            MySelf = null;
             Enqueue(SFSEvent.CONNECTION_LOST, "reason", manual ? "manual" : "unknown");
         }
 
@@ -81,14 +78,12 @@ namespace Sfs2X
             switch (kind)
             {
                 case Wire.LoginOk:
-                    MySelf = new User(data.GetInt("id"), text);
-                    Enqueue(SFSEvent.LOGIN, "user", MySelf, "data", data.GetSFSObject("data"));
+                    Enqueue(SFSEvent.LOGIN, "data", data.GetSFSObject("data"));
                     break;
                 case Wire.LoginError:
                     Enqueue(SFSEvent.LOGIN_ERROR, "errorMessage", text, "errorCode", (short)data.GetInt("code"));
                     break;
                 case Wire.Logout:
-                    MySelf = null;
                     Enqueue(SFSEvent.LOGOUT);
                     break;
                 case Wire.Extension:

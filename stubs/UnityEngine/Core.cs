@@ -36,8 +36,6 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original) => Cloner.Clone(original, null, false);
         public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, false);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Clone(original, parent, false);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Cloner.Clone(original, parent, worldPositionStays);
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent = null) where T : Object
         {
@@ -55,8 +53,6 @@ namespace UnityEngine
                 Engine.destroyQueue.Add((obj, Time.time + t));
             }
         }
-
-        public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj, true);
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -102,7 +98,6 @@ namespace UnityEngine
         public string tag { get; set; } = "Untagged";
         public bool activeSelf => active;
         public bool activeInHierarchy => active && (transform.parentT is null || transform.parent.gameObject.activeInHierarchy);
-        public bool CompareTag(string t) => tag == t;
 
         public void SetActive(bool value)
         {
@@ -173,7 +168,6 @@ namespace UnityEngine
         public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
         public T GetComponentInChildren<T>(bool includeInactive = false) => ActiveComponents(includeInactive).OfType<T>().FirstOrDefault();
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => ActiveComponents(includeInactive).OfType<T>().ToArray();
 
         public T GetComponentInParent<T>()
         {
@@ -223,10 +217,8 @@ namespace UnityEngine
 
         public bool CompareTag(string t) => go.tag == t;
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
         public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
     }
 
@@ -264,14 +256,12 @@ namespace UnityEngine
     {
         internal bool started;
 
-        public static void print(object message) => Debug.Log(message);
-
-        public Coroutine StartCoroutine(IEnumerator routine) => Coroutine.Start(this, routine, null);
+        public Coroutine StartCoroutine(IEnumerator routine) => Coroutine.Start(this, routine);
 
         public Coroutine StartCoroutine(string methodName)
         {
             MethodInfo m = Messages.Find(GetType(), methodName, 0);
-            return Coroutine.Start(this, (IEnumerator)m.Invoke(this, null), methodName);
+            return Coroutine.Start(this, (IEnumerator)m.Invoke(this, null));
         }
 
         public void StopCoroutine(Coroutine routine)
@@ -282,22 +272,16 @@ namespace UnityEngine
             }
         }
 
-        public void StopCoroutine(IEnumerator routine) => StopWhere(c => c.root == routine);
-        public void StopCoroutine(string methodName) => StopWhere(c => c.method == methodName);
-        public void StopAllCoroutines() => StopWhere(c => true);
-
-        private void StopWhere(Func<Coroutine, bool> match)
+        public void StopAllCoroutines()
         {
             foreach (Coroutine c in Engine.coroutines)
             {
-                if (c.owner == this && match(c))
+                if (c.owner == this)
                 {
                     c.done = true;
                 }
             }
         }
-
-        public void Invoke(string methodName, float time) => InvokeRepeating(methodName, time, -1);
 
         public void InvokeRepeating(string methodName, float time, float repeatRate)
         {
@@ -336,22 +320,20 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal IEnumerator root;
-        internal string method;
         internal bool done;
         private readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         private object wait;
         private int frame;
         private float until;
 
-        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string method)
+        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
         {
             if (!owner.gameObject.activeInHierarchy)
             {
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            Coroutine co = new Coroutine { owner = owner, root = routine, method = method };
+            Coroutine co = new Coroutine { owner = owner };
             co.stack.Push(routine);
             Engine.coroutines.Add(co);
             co.Advance();

@@ -9,7 +9,6 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using UnityEngine.EventSystems;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 namespace UnityEngine
@@ -32,14 +31,11 @@ namespace UnityEngine
         internal static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         internal static string pendingScene;
         internal static AsyncOperation pendingOp;
-        internal static string activeScene = "";
         internal static bool endOfFrame;
         internal static int defer;
         private static readonly List<Component> deferred = new List<Component>();
         private static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
         private static volatile bool running;
-
-        public static bool IsRunning => running;
 
         public static void RegisterScene(string name, Action build) => scenes[name] = build;
 
@@ -255,7 +251,6 @@ namespace UnityEngine
                 DestroyNow(g, true);
             }
             destroyQueue.RemoveAll(d => !d.obj);
-            activeScene = name;
             defer++;
             try
             {
@@ -314,7 +309,6 @@ namespace UnityEngine
             defer = 0;
             pendingScene = null;
             pendingOp = null;
-            activeScene = "";
             Time.Reset();
             Input.Reset();
             Debug.logged.Clear();
@@ -358,7 +352,7 @@ namespace UnityEngine
             }
         }
 
-        // click PATH | type PATH TEXT | key NAME | press PATH X Y | release PATH | show | pause on|off | quit.
+        // click PATH | type PATH TEXT | key NAME | press PATH X Y | release PATH | show | quit.
         // A PATH is object names from a root joined by '/'; the result is what the command prints.
         public static string Execute(string line)
         {
@@ -379,14 +373,6 @@ namespace UnityEngine
                 return string.Join(Environment.NewLine, Roots.SelectMany(g => g.ActiveComponents())
                     .Where(c => c is Text || c is InputField)
                     .Select(c => PathOf(c.go) + ": " + (c is Text t ? t.text : ((InputField)c).text)));
-            }
-            if (cmd == "pause")
-            {
-                foreach (MonoBehaviour b in behaviours.ToArray())
-                {
-                    Messages.Send(b, "OnApplicationPause", arg != "off");
-                }
-                return "";
             }
             if (cmd == "key")
             {
@@ -457,13 +443,11 @@ namespace UnityEngine
                         return "error: press needs PATH X Y";
                     }
                     Input.mousePosition = new Vector3(x0, y0, 0);
-                    Input.SetMouse(true);
                     data.position = Input.mousePosition;
                     Array.ForEach(go.GetComponents<IPointerEnterHandler>(), e => e.OnPointerEnter(data));
                     Array.ForEach(go.GetComponents<IPointerDownHandler>(), e => e.OnPointerDown(data));
                     return "";
                 default:
-                    Input.SetMouse(false);
                     Array.ForEach(go.GetComponents<IPointerUpHandler>(), e => e.OnPointerUp(data));
                     Array.ForEach(go.GetComponents<IPointerExitHandler>(), e => e.OnPointerExit(data));
                     return "";

@@ -34,7 +34,6 @@ namespace UnityEngine.Events
 
         public void RemoveAllListeners() => m_Calls.Clear();
         protected void AddCall(Delegate d) => m_Calls.Add(d);
-        protected void RemoveCall(Delegate d) => m_Calls.Remove(d);
 
         protected void InvokeAll(object[] args, Action<Delegate> run)
         {
@@ -77,15 +76,12 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => AddCall(call);
-        public void RemoveListener(UnityAction call) => RemoveCall(call);
         public void Invoke() => InvokeAll(Array.Empty<object>(), d => ((UnityAction)d)());
     }
 
     [Serializable]
     public class UnityEvent<T0> : UnityEventBase
     {
-        public void AddListener(UnityAction<T0> call) => AddCall(call);
-        public void RemoveListener(UnityAction<T0> call) => RemoveCall(call);
         public void Invoke(T0 arg0) => InvokeAll(new object[] { arg0 }, d => ((UnityAction<T0>)d)(arg0));
     }
 }

@@ -11,8 +11,6 @@ namespace UnityEngine
     {
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static int frameCount { get; private set; }
@@ -20,15 +18,13 @@ namespace UnityEngine
         internal static void Advance(float dt)
         {
             frameCount++;
-            unscaledDeltaTime = dt;
-            unscaledTime += dt;
             deltaTime = dt * timeScale;
             time += deltaTime;
         }
 
         internal static void Reset()
         {
-            time = deltaTime = unscaledTime = unscaledDeltaTime = 0;
+            time = deltaTime = 0;
             timeScale = 1f;
             frameCount = 0;
         }
@@ -36,29 +32,18 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0,
-        Backspace = 8,
-        Tab = 9,
         Return = 13,
-        Escape = 27,
-        Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        Delete = 127,
-        UpArrow = 273, DownArrow, RightArrow, LeftArrow
+        Escape = 27
     }
 
     public static class Input
     {
         private static readonly HashSet<KeyCode> pending = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
-        private static bool mouse;
 
         public static Vector3 mousePosition { get; set; }
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
-        public static bool GetMouseButton(int button) => button == 0 && mouse;
         internal static void Press(KeyCode key) => pending.Add(key);
-        internal static void SetMouse(bool pressed) => mouse = pressed;
 
         internal static void BeginFrame()
         {
@@ -72,7 +57,6 @@ namespace UnityEngine
         {
             pending.Clear();
             down.Clear();
-            mouse = false;
             mousePosition = Vector3.zero;
         }
     }
@@ -156,15 +140,7 @@ namespace UnityEngine
 
         public static bool HasKey(string key) => Values.ContainsKey(key);
         public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out string v) && v[0] == 'i' ? int.Parse(v.Substring(1)) : defaultValue;
-        public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out string v) && v[0] == 's' ? v.Substring(1) : defaultValue;
         public static void SetInt(string key, int value) => Set(key, "i" + value);
-        public static void SetString(string key, string value) => Set(key, "s" + value);
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
-            Save();
-        }
 
         private static void Set(string key, string value)
         {
@@ -184,9 +160,6 @@ namespace UnityEngine
 
         // Not Unity API: the host registers the assets the editor would have put in a Resources folder.
         public static void Register(string path, Object asset) => assets[path] = asset;
-
-        public static Object Load(string path) => Load(path, typeof(Object));
-        public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
 
         public static Object Load(string path, Type type)
         {
@@ -282,7 +255,6 @@ namespace UnityEngine
         }
 
         public void Call(string methodName, params object[] args) => Record(className + "." + methodName, args);
-        public void CallStatic(string methodName, params object[] args) => Record(className + "." + methodName, args);
 
         public T Call<T>(string methodName, params object[] args)
         {
@@ -330,13 +302,9 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
-
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
         {
-            return new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture.name };
+            return new Sprite { name = texture.name };
         }
     }
 
@@ -370,13 +338,12 @@ namespace UnityEngine
     public sealed class AudioClip : Object
     {
         public int samples { get; private set; }
-        public int channels { get; private set; }
         public int frequency { get; private set; }
         public float length => (float)samples / frequency;
 
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
-            return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
+            return new AudioClip { name = name, samples = lengthSamples, frequency = frequency };
         }
     }
 
@@ -417,20 +384,12 @@ namespace UnityEngine
     {
         public int particleCount { get; private set; }
         public float startRotation { get; set; }
-        public bool isPlaying { get; private set; }
         public void Emit(int count) => particleCount += count;
-        public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
     }
 }
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public string name { get; internal set; }
-    }
-
     public static class SceneManager
     {
         public static void LoadScene(string sceneName) => Engine.RequestScene(sceneName, null);
@@ -441,7 +400,5 @@ namespace UnityEngine.SceneManagement
             Engine.RequestScene(sceneName, op);
             return op;
         }
-
-        public static Scene GetActiveScene() => new Scene { name = Engine.activeScene };
     }
 }

@@ -37,8 +37,6 @@ namespace UnityEngine
     {
         [field: SerializeField]
         public bool isTrigger { get; set; }
-        [field: SerializeField]
-        public Vector2 offset { get; set; }
         internal virtual Vector2 LocalSize => Vector2.zero;
         public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
 
@@ -47,7 +45,7 @@ namespace UnityEngine
             get
             {
                 Vector3 s = transform.lossyScale;
-                return new Bounds(transform.position + Vector3.Scale(offset, s), new Vector3(Mathf.Abs(LocalSize.x * s.x), Mathf.Abs(LocalSize.y * s.y), 0));
+                return new Bounds(transform.position, new Vector3(Mathf.Abs(LocalSize.x * s.x), Mathf.Abs(LocalSize.y * s.y), 0));
             }
         }
     }

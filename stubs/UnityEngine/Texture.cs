@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: textures (size only, no pixels; images decoded just far enough for their size,
+// Stand-in for the Unity engine: textures (size only, no pixels; PNG images decoded just far enough for their size,
 // PNG encoding of a blank image) and UnityEngine.Networking's web request, really fetching over HTTP.
 using System;
 using System.Collections.Generic;
@@ -13,8 +13,7 @@ namespace UnityEngine
     public enum TextureFormat
     {
         RGB24 = 3,
-        RGBA32 = 4,
-        ARGB32 = 5
+        RGBA32 = 4
     }
 
     public class Texture : Object
@@ -44,7 +43,7 @@ namespace UnityEngine
         {
         }
 
-        // Reads the size from a PNG or JPEG header.
+        // Reads the size from a PNG header.
         public bool LoadImage(byte[] data)
         {
             if (data.Length > 24 && data[0] == 0x89 && data[1] == 'P')
@@ -52,16 +51,6 @@ namespace UnityEngine
                 width = BigEndian(data, 16);
                 height = BigEndian(data, 20);
                 return true;
-            }
-            for (int i = 2; data.Length > 1 && data[0] == 0xFF && data[1] == 0xD8 && i + 9 < data.Length; i += 2 + (data[i + 2] << 8 | data[i + 3]))
-            {
-                byte m = data[i + 1];
-                if (m >= 0xC0 && m <= 0xCF && m != 0xC4 && m != 0xC8 && m != 0xCC)
-                {
-                    height = data[i + 5] << 8 | data[i + 6];
-                    width = data[i + 7] << 8 | data[i + 8];
-                    return true;
-                }
             }
             return false;
         }
@@ -157,12 +146,10 @@ namespace UnityEngine.Networking
             InProgress,
             Success,
             ConnectionError,
-            ProtocolError,
-            DataProcessingError
+            ProtocolError
         }
 
         private static readonly HttpClient http = new HttpClient();
-        private volatile bool finished;
 
         public UnityWebRequest(string url, string method)
         {
@@ -173,14 +160,7 @@ namespace UnityEngine.Networking
         public string url { get; set; }
         public string method { get; set; }
         public DownloadHandler downloadHandler { get; set; }
-        public long responseCode { get; private set; }
-        public string error { get; private set; }
         public Result result { get; private set; }
-        public bool isDone => finished;
-        public bool isNetworkError => result == Result.ConnectionError;
-        public bool isHttpError => result == Result.ProtocolError;
-
-        public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri, "GET") { downloadHandler = new DownloadHandler() };
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
@@ -191,21 +171,17 @@ namespace UnityEngine.Networking
                 {
                     using (HttpResponseMessage r = await http.SendAsync(new HttpRequestMessage(new HttpMethod(method), url)))
                     {
-                        responseCode = (long)r.StatusCode;
                         if (downloadHandler != null)
                         {
                             downloadHandler.data = await r.Content.ReadAsByteArrayAsync();
                         }
                         result = r.IsSuccessStatusCode ? Result.Success : Result.ProtocolError;
-                        error = r.IsSuccessStatusCode ? null : "HTTP/1.1 " + responseCode + " " + r.ReasonPhrase;
                     }
                 }
-                catch (Exception e)
+                catch (Exception)
                 {
                     result = Result.ConnectionError;
-                    error = e.Message;
                 }
-                finished = true;
                 op.done = true;
             });
             return op;
@@ -224,7 +200,6 @@ namespace UnityEngine.Networking
     public class DownloadHandler
     {
         public byte[] data { get; internal set; }
-        public string text => data == null ? null : Encoding.UTF8.GetString(data);
     }
 
     public sealed class DownloadHandlerTexture : DownloadHandler

@@ -28,12 +28,6 @@ namespace UnityEngine
             set => lp = value;
         }
 
-        public Quaternion localRotation
-        {
-            get => lr;
-            set => lr = value;
-        }
-
         public Vector3 localScale
         {
             get => ls;
@@ -60,8 +54,6 @@ namespace UnityEngine
 
         public Vector3 lossyScale => parentT is null ? ls : Vector3.Scale(parentT.lossyScale, ls);
         public Vector3 up => rotation * Vector3.up;
-        public Vector3 right => rotation * Vector3.right;
-        public Vector3 forward => rotation * Vector3.forward;
         public int childCount => children.Count;
 
         public Transform parent
@@ -165,12 +157,6 @@ namespace UnityEngine
         public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
         public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
         public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
-
-        public Vector2 anchoredPosition
-        {
-            get => localPosition;
-            set => localPosition = new Vector3(value.x, value.y, localPosition.z);
-        }
 
         internal void CopyFrom(RectTransform o)
         {

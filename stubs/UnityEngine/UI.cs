@@ -124,19 +124,11 @@ namespace UnityEngine.UI
     {
         [SerializeField]
         private string m_Text = "";
-        [SerializeField]
-        private int m_FontSize = 14;
 
         public virtual string text
         {
             get => m_Text;
             set => m_Text = value ?? "";
-        }
-
-        public int fontSize
-        {
-            get => m_FontSize;
-            set => m_FontSize = value;
         }
     }
 
@@ -144,19 +136,11 @@ namespace UnityEngine.UI
     {
         [SerializeField]
         private Sprite m_Sprite;
-        [SerializeField]
-        private float m_FillAmount = 1f;
 
         public Sprite sprite
         {
             get => m_Sprite;
             set => m_Sprite = value;
-        }
-
-        public float fillAmount
-        {
-            get => m_FillAmount;
-            set => m_FillAmount = Mathf.Clamp01(value);
         }
     }
 
@@ -164,12 +148,6 @@ namespace UnityEngine.UI
     {
         [SerializeField]
         private bool m_Interactable = true;
-
-        public bool interactable
-        {
-            get => m_Interactable;
-            set => m_Interactable = value;
-        }
 
         public virtual bool IsInteractable() => m_Interactable;
     }
@@ -251,12 +229,6 @@ namespace UnityEngine.UI
         [SerializeField]
         private SubmitEvent m_OnEndEdit = new SubmitEvent();
 
-        public OnChangeEvent onValueChanged
-        {
-            get => m_OnValueChanged;
-            set => m_OnValueChanged = value;
-        }
-
         public SubmitEvent onEndEdit
         {
             get => m_OnEndEdit;
@@ -329,7 +301,6 @@ namespace UnityEngine.UI
 
         public void PopulateUIVertex(ref UIVertex vertex, int i) => vertex = verts[i];
         public void SetUIVertex(UIVertex vertex, int i) => verts[i] = vertex;
-        public void AddVert(UIVertex v) => verts.Add(v);
 
         public void AddVert(Vector3 position, Color32 color, Vector2 uv0)
         {
@@ -366,12 +337,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public interface IMeshModifier
-    {
-        void ModifyMesh(VertexHelper vh);
-    }
-
-    public abstract class BaseMeshEffect : UIBehaviour, IMeshModifier
+    public abstract class BaseMeshEffect : UIBehaviour
     {
         public Graphic graphic => GetComponent<Graphic>();
         public abstract void ModifyMesh(VertexHelper vh);
@@ -396,12 +362,6 @@ namespace UnityEngine.UI
         {
             get => m_EffectDistance;
             set => m_EffectDistance = value;
-        }
-
-        public bool useGraphicAlpha
-        {
-            get => m_UseGraphicAlpha;
-            set => m_UseGraphicAlpha = value;
         }
 
         // Appends an untouched copy of verts[start..end) and turns the originals into the shifted, tinted shadow.
