@@ -413,7 +413,7 @@ namespace UnityEngine
 
         private static string Command(string cmd, GameObject go, string rest)
         {
-            PointerEventData data = new PointerEventData { position = Input.mousePosition };
+            PointerEventData data = new PointerEventData();
             switch (cmd)
             {
                 case "click":
@@ -443,7 +443,6 @@ namespace UnityEngine
                         return "error: press needs PATH X Y";
                     }
                     Input.mousePosition = new Vector3(x0, y0, 0);
-                    data.position = Input.mousePosition;
                     Array.ForEach(go.GetComponents<IPointerEnterHandler>(), e => e.OnPointerEnter(data));
                     Array.ForEach(go.GetComponents<IPointerDownHandler>(), e => e.OnPointerDown(data));
                     return "";

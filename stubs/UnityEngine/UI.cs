@@ -11,7 +11,6 @@ namespace UnityEngine
     {
         public Vector3 position;
         public Color32 color;
-        public Vector2 uv0;
 
         public static UIVertex simpleVert = new UIVertex { color = new Color32(255, 255, 255, 255) };
     }
@@ -54,7 +53,6 @@ namespace UnityEngine.EventSystems
 
     public class PointerEventData : BaseEventData
     {
-        public Vector2 position { get; set; }
     }
 
     public abstract class UIBehaviour : MonoBehaviour
@@ -98,10 +96,10 @@ namespace UnityEngine.UI
             Rect r = rectTransform.rect;
             VertexHelper vh = new VertexHelper();
             Color32 c = color;
-            vh.AddVert(new Vector3(r.xMin, r.yMin), c, new Vector2(0, 0));
-            vh.AddVert(new Vector3(r.xMin, r.yMax), c, new Vector2(0, 1));
-            vh.AddVert(new Vector3(r.xMax, r.yMax), c, new Vector2(1, 1));
-            vh.AddVert(new Vector3(r.xMax, r.yMin), c, new Vector2(1, 0));
+            vh.AddVert(new Vector3(r.xMin, r.yMin), c);
+            vh.AddVert(new Vector3(r.xMin, r.yMax), c);
+            vh.AddVert(new Vector3(r.xMax, r.yMax), c);
+            vh.AddVert(new Vector3(r.xMax, r.yMin), c);
             vh.AddTriangle(0, 1, 2);
             vh.AddTriangle(2, 3, 0);
             foreach (BaseMeshEffect e in GetComponents<BaseMeshEffect>())
@@ -302,12 +300,11 @@ namespace UnityEngine.UI
         public void PopulateUIVertex(ref UIVertex vertex, int i) => vertex = verts[i];
         public void SetUIVertex(UIVertex vertex, int i) => verts[i] = vertex;
 
-        public void AddVert(Vector3 position, Color32 color, Vector2 uv0)
+        public void AddVert(Vector3 position, Color32 color)
         {
             UIVertex v = UIVertex.simpleVert;
             v.position = position;
             v.color = color;
-            v.uv0 = uv0;
             verts.Add(v);
         }
 
