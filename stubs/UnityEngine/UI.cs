@@ -11,7 +11,6 @@ namespace UnityEngine
     {
         public Vector3 position;
         public Color32 color;
-        public Vector2 uv0;
 
         public static UIVertex simpleVert = new UIVertex { color = new Color32(255, 255, 255, 255) };
     }
@@ -54,7 +53,6 @@ namespace UnityEngine.EventSystems
 
     public class PointerEventData : BaseEventData
     {
-        public Vector2 position { get; set; }
     }
 
     public abstract class UIBehaviour : MonoBehaviour
@@ -98,10 +96,10 @@ namespace UnityEngine.UI
             Rect r = rectTransform.rect;
             VertexHelper vh = new VertexHelper();
             Color32 c = color;
-            vh.AddVert(new Vector3(r.xMin, r.yMin), c, new Vector2(0, 0));
-            vh.AddVert(new Vector3(r.xMin, r.yMax), c, new Vector2(0, 1));
-            vh.AddVert(new Vector3(r.xMax, r.yMax), c, new Vector2(1, 1));
-            vh.AddVert(new Vector3(r.xMax, r.yMin), c, new Vector2(1, 0));
+            vh.AddVert(new Vector3(r.xMin, r.yMin), c);
+            vh.AddVert(new Vector3(r.xMin, r.yMax), c);
+            vh.AddVert(new Vector3(r.xMax, r.yMax), c);
+            vh.AddVert(new Vector3(r.xMax, r.yMin), c);
             vh.AddTriangle(0, 1, 2);
             vh.AddTriangle(2, 3, 0);
             foreach (BaseMeshEffect e in GetComponents<BaseMeshEffect>())
@@ -124,19 +122,11 @@ namespace UnityEngine.UI
     {
         [SerializeField]
         private string m_Text = "";
-        [SerializeField]
-        private int m_FontSize = 14;
 
         public virtual string text
         {
             get => m_Text;
             set => m_Text = value ?? "";
-        }
-
-        public int fontSize
-        {
-            get => m_FontSize;
-            set => m_FontSize = value;
         }
     }
 
@@ -144,19 +134,11 @@ namespace UnityEngine.UI
     {
         [SerializeField]
         private Sprite m_Sprite;
-        [SerializeField]
-        private float m_FillAmount = 1f;
 
         public Sprite sprite
         {
             get => m_Sprite;
             set => m_Sprite = value;
-        }
-
-        public float fillAmount
-        {
-            get => m_FillAmount;
-            set => m_FillAmount = Mathf.Clamp01(value);
         }
     }
 
@@ -164,12 +146,6 @@ namespace UnityEngine.UI
     {
         [SerializeField]
         private bool m_Interactable = true;
-
-        public bool interactable
-        {
-            get => m_Interactable;
-            set => m_Interactable = value;
-        }
 
         public virtual bool IsInteractable() => m_Interactable;
     }
@@ -251,12 +227,6 @@ namespace UnityEngine.UI
         [SerializeField]
         private SubmitEvent m_OnEndEdit = new SubmitEvent();
 
-        public OnChangeEvent onValueChanged
-        {
-            get => m_OnValueChanged;
-            set => m_OnValueChanged = value;
-        }
-
         public SubmitEvent onEndEdit
         {
             get => m_OnEndEdit;
@@ -329,14 +299,12 @@ namespace UnityEngine.UI
 
         public void PopulateUIVertex(ref UIVertex vertex, int i) => vertex = verts[i];
         public void SetUIVertex(UIVertex vertex, int i) => verts[i] = vertex;
-        public void AddVert(UIVertex v) => verts.Add(v);
 
-        public void AddVert(Vector3 position, Color32 color, Vector2 uv0)
+        public void AddVert(Vector3 position, Color32 color)
         {
             UIVertex v = UIVertex.simpleVert;
             v.position = position;
             v.color = color;
-            v.uv0 = uv0;
             verts.Add(v);
         }
 
@@ -366,12 +334,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public interface IMeshModifier
-    {
-        void ModifyMesh(VertexHelper vh);
-    }
-
-    public abstract class BaseMeshEffect : UIBehaviour, IMeshModifier
+    public abstract class BaseMeshEffect : UIBehaviour
     {
         public Graphic graphic => GetComponent<Graphic>();
         public abstract void ModifyMesh(VertexHelper vh);
@@ -396,12 +359,6 @@ namespace UnityEngine.UI
         {
             get => m_EffectDistance;
             set => m_EffectDistance = value;
-        }
-
-        public bool useGraphicAlpha
-        {
-            get => m_UseGraphicAlpha;
-            set => m_UseGraphicAlpha = value;
         }
 
         // Appends an untouched copy of verts[start..end) and turns the originals into the shifted, tinted shadow.
