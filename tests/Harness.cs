@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Threading;
 using FishServer;
-using Sfs2X.Entities.Data;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -41,16 +40,6 @@ public class Game : IDisposable
         GameScenes.Register();
         SceneManager.LoadScene("Login");
         Frames(2);
-    }
-
-    public static SFSObject Obj(params object[] pairs)
-    {
-        SFSObject obj = new SFSObject();
-        for (int i = 0; i < pairs.Length; i += 2)
-        {
-            obj.Put((string)pairs[i], pairs[i + 1]);
-        }
-        return obj;
     }
 
     public void Frames(int count, float deltaTime = 0.02f)

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using static Game;
+using static FishServer.GameServerApp;
 
 public class LobbyTests
 {

@@ -10,7 +10,7 @@ using Sfs2X.Requests;
 using UnityEngine;
 using Xunit;
 using static UnityEngine.Object;
-using static Game;
+using static FishServer.GameServerApp;
 
 public class RoomTests
 {
@@ -64,6 +64,18 @@ public class RoomTests
         }
     }
 
+    // A room whose first fish comes one interval after it opens, and no other fish.
+    static Game JoinForOneFish(out Fish fish)
+    {
+        ServerSettings settings = Set(2, 0);
+        Game g = Join(settings);
+        Assert.Empty(Gm.listFish);
+        g.Until(() => Gm.listFish.Count == 1);
+        settings.FishInterval = 0;
+        fish = Gm.listFish[0];
+        return g;
+    }
+
     static void Send(SmartFox sfs, string cmd, params object[] pairs) => sfs.Send(new ExtensionRequest(cmd, Obj(pairs)));
 
     [Fact]
@@ -104,14 +116,7 @@ public class RoomTests
     [Fact]
     public void FishSwimsItsPathBackwardsAndLeaves()
     {
-        // The first fish comes one interval after the room opens; then no more.
-        ServerSettings settings = Set(2, 0);
-        using Game g = Join(settings);
-        List<Fish> fishes = Gm.listFish;
-        Assert.Empty(fishes);
-        g.Until(() => fishes.Count == 1);
-        settings.FishInterval = 0;
-        Fish fish = fishes[0];
+        using Game g = JoinForOneFish(out Fish fish);
         g.Frames(1);
         Assert.StartsWith("Fish3", fish.name);
         Assert.Equal(0.9f, fish.transform.localScale.x, 3);
@@ -121,7 +126,7 @@ public class RoomTests
         g.Frames(50);
         Assert.InRange(fish.transform.position.x, x - 2.3f, x - 2);
         g.Frames(200, 0.05f);
-        Assert.Empty(fishes);
+        Assert.Empty(Gm.listFish);
         Assert.True(fish == null);
     }
 
@@ -161,12 +166,7 @@ public class RoomTests
     [Fact]
     public void ABulletCatchesAFishAndBouncesOffTheBorders()
     {
-        ServerSettings settings = Set(2, 0);
-        using Game g = Join(settings);
-        List<Fish> fishes = Gm.listFish;
-        g.Until(() => fishes.Count == 1);
-        settings.FishInterval = 0;
-        Fish fish = fishes[0];
+        using Game g = JoinForOneFish(out Fish fish);
         g.Until(() => fish.transform.position.x < -5.6f);
         g.Do(Up);
         g.Until(() => fish.spriteFish.color.r < 1);

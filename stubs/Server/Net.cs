@@ -213,8 +213,8 @@ namespace FishServer
             }
         }
 
-        // Small helpers every handler file uses.
-        static SFSObject Obj(params object[] pairs)
+        // Small helpers every handler file uses (Obj also the tests).
+        public static SFSObject Obj(params object[] pairs)
         {
             SFSObject o = new SFSObject();
             for (int i = 0; i < pairs.Length; i += 2)
