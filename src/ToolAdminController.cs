@@ -199,8 +199,13 @@ public class ToolAdminController : MonoBehaviour
     public void OnClickReloadInforGame()
     {
         SFSObject dataSend = new SFSObject();
-        // int.Parse throws on empty or non-numeric input, and the limit check only covers the
-        // normal-user value.
+        if (!int.TryParse(inputPerEatBoss.text, out _) || !int.TryParse(inputPerNoPutMoneyEatBoss.text, out _)
+            || !int.TryParse(inputPerEatBossVIP.text, out _) || !int.TryParse(inputTimeShowBoss.text, out _))
+        {
+            AlertDialog.Instance.ShowAlertInGame("Giá trị không hợp lệ");
+            return;
+        }
+        // The limit check only covers the normal-user value.
         if (int.Parse(inputPerEatBoss.text) > 100)
         {
             AlertDialog.Instance.ShowAlertInGame("không được lớn hơn 100");
@@ -225,11 +230,11 @@ public class ToolAdminController : MonoBehaviour
     }
 
     /// <summary>
-    /// An empty field is rejected here, but non-numeric text still throws in int.Parse.
+    /// An empty or non-numeric field is rejected here.
     /// </summary>
     public void OnAddUserVIP()
     {
-        if (inputIdUserVIP.text.Equals(""))
+        if (!int.TryParse(inputIdUserVIP.text, out _))
         {
             AlertDialog.Instance.ShowAlerDialog("Chưa nhập id user vip");
             return;

@@ -31,13 +31,19 @@ public class WatchInfoUser : MonoBehaviour
         inputIDUser.text = _idUser.ToString();
         panelWatchInforUser.SetActive(true);
         SFSObject dataUser = new SFSObject();
-        dataUser.PutUtfString("sql", "SELECT * FROM `user` WHERE id_user = " + _idUser);
+        dataUser.PutUtfString("sql", "SELECT * FROM `user` WHERE id_user = $id");
+        dataUser.PutInt("$id", _idUser);
         dataUser.PutUtfString("TypeRequest", "InfoUserRequest");
         SmartFoxConnection.SendReadyMsg("RequestDB", dataUser);
     }
     public void OnClickSearchInforUser()
     {
-        int idUser = int.Parse(inputIDUser.text);
+        int idUser;
+        if (!int.TryParse(inputIDUser.text, out idUser))
+        {
+            AlertDialog.Instance.ShowAlerDialog("Không tìm thấy user");
+            return;
+        }
         GetInfoUser(idUser);
         // Xóa transftorm trước
         foreach (Transform child in trParenTransaction)
@@ -57,7 +63,8 @@ public class WatchInfoUser : MonoBehaviour
             Destroy(child.gameObject);
         }
         SFSObject dataUser = new SFSObject();
-        dataUser.PutUtfString("sql", "SELECT * FROM `transation` WHERE id_user = " + _idUser + " ORDER BY date_transaction DESC " +" limit 100");
+        dataUser.PutUtfString("sql", "SELECT * FROM `transation` WHERE id_user = $id ORDER BY date_transaction DESC " +" limit 100");
+        dataUser.PutInt("$id", _idUser);
         dataUser.PutUtfString("TypeRequest", "GetTransactionUserRequest");
         SmartFoxConnection.SendReadyMsg("RequestDB", dataUser);
     }
@@ -69,7 +76,8 @@ public class WatchInfoUser : MonoBehaviour
             Destroy(child.gameObject);
         }
         SFSObject dataUser = new SFSObject();
-        dataUser.PutUtfString("sql", "SELECT * FROM `iap_request` WHERE id_user = " + _idUser + " ORDER BY time_create DESC " +" limit 100");
+        dataUser.PutUtfString("sql", "SELECT * FROM `iap_request` WHERE id_user = $id ORDER BY time_create DESC " +" limit 100");
+        dataUser.PutInt("$id", _idUser);
         dataUser.PutUtfString("TypeRequest", "GetIAPUserRequest");
         SmartFoxConnection.SendReadyMsg("RequestDB", dataUser);
     }
@@ -152,6 +160,10 @@ public class WatchInfoUser : MonoBehaviour
         {
             return;
         }
+        if (!int.TryParse(inputMoney.text, out _))
+        {
+            return;
+        }
         AlertDialog.Instance.ShowAlerDialog("Cộng tiền", "Cộng cho id = " + textIdUser.text + " "+ Utility.ConvertMoneyFormat(int.Parse(inputMoney.text)) + " Coin ", () =>
         {
             int money;
@@ -159,9 +171,11 @@ public class WatchInfoUser : MonoBehaviour
             {
                 return;
             }
-            string sql = "UPDATE user SET money_user = money_user + " + money + " WHERE `user`.`id_user` = " + idUser;
+            string sql = "UPDATE user SET money_user = money_user + $money WHERE `user`.`id_user` = $id";
             SFSObject dataUser = new SFSObject();
             dataUser.PutUtfString("sql", sql);
+            dataUser.PutInt("$money", money);
+            dataUser.PutInt("$id", idUser);
             Debug.Log(sql);
             dataUser.PutUtfString("TypeRequest", "AddMoneyUser");
             SmartFoxConnection.SendReadyMsg("UpdateDB", dataUser);

@@ -1,6 +1,7 @@
 // Stand-in for the game server extension: login, daily bonus and the lobby commands (mail, events and codes,
-// reward shop, ads, card top-up, raw SQL).
+// reward shop, ads, card top-up, the client's own SQL statements).
 using System;
+using System.Linq;
 using Sfs2X.Entities.Data;
 using Sfs2X.Protocol;
 
@@ -92,14 +93,36 @@ namespace FishServer
             s.Write(Wire.LoginOk, s.Name, Obj("id", id, "data", data));
         }
 
+        // Only the statements the ranking and the admin user lookup send are run, any other SQL is refused; their
+        // values come apart from the text, under the names of their parameters ($id, $money).
+        static readonly string[] Statements =
+        {
+            "SELECT * FROM `user` ORDER BY `user`.`money_user` DESC limit 20",
+            "SELECT * FROM `user` WHERE id_user = $id",
+            "SELECT * FROM `transation` WHERE id_user = $id ORDER BY date_transaction DESC  limit 100",
+            "SELECT * FROM `iap_request` WHERE id_user = $id ORDER BY time_create DESC  limit 100",
+            "UPDATE user SET money_user = money_user + $money WHERE `user`.`id_user` = $id"
+        };
+
+        static string Statement(SFSObject p, out object[] args)
+        {
+            string sql = p.GetUtfString("sql");
+            if (Array.IndexOf(Statements, sql) < 0)
+            {
+                throw new InvalidOperationException("Câu lệnh không được phép");
+            }
+            args = p.GetKeys().Where(k => k.StartsWith("$")).SelectMany(k => new[] { k, p.Get(k) }).ToArray();
+            return sql;
+        }
+
         void RequestDB(Session s, SFSObject p)
         {
-            s.Send("RequestDB", Obj("TypeRequest", p.GetUtfString("TypeRequest"), "data", Db.Query(p.GetUtfString("sql"))));
+            s.Send("RequestDB", Obj("TypeRequest", p.GetUtfString("TypeRequest"), "data", Db.Query(Statement(p, out object[] args), args)));
         }
 
         void UpdateDB(Session s, SFSObject p)
         {
-            int rows = Db.Execute(p.GetUtfString("sql"));
+            int rows = Db.Execute(Statement(p, out object[] args), args);
             s.Send("UpdateDB", Obj("TypeRequest", p.GetUtfString("TypeRequest"), "IsUpdate", rows > 0));
         }
 

@@ -85,7 +85,7 @@ CREATE TABLE IF NOT EXISTS config (
 CREATE TABLE IF NOT EXISTS vip (
     id_user INTEGER PRIMARY KEY
 );
--- Why the next money change happens and its time; the server sets it, the trigger logs it (raw UpdateDB SQL
+-- Why the next money change happens and its time; the server sets it, the trigger logs it (an UpdateDB statement
 -- finds it empty and is logged as such).
 CREATE TABLE IF NOT EXISTS money_reason (
     description TEXT,
