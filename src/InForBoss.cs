@@ -161,19 +161,21 @@ public class InForBoss : MonoBehaviour
     }
     public void OnClickShare()
     {
-        ShareScreenEatBoss();
+        StartCoroutine(ShareScreenEatBoss());
     }
 
-    public void ShareScreenEatBoss()
+    public IEnumerator ShareScreenEatBoss()
     {
         // ReadPixels copies from the render target that is active at call time, at full screen
-        // size.
+        // size: the frame can be read only once it is drawn.
+        yield return new WaitForEndOfFrame();
         Texture2D texture = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, true);
        
         texture.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
         texture.Apply();
 
         byte[] imageByte = texture.EncodeToPNG();
+        Destroy(texture);
         // Ticks in the file name keep each screenshot from overwriting the previous one.
         string path = Application.persistentDataPath + "/eatboss" + System.DateTime.Now.Ticks + ".png";
         File.WriteAllBytes(path, imageByte);
@@ -181,17 +183,19 @@ public class InForBoss : MonoBehaviour
         AndroidJavaObject intentObject = new AndroidJavaObject("android.content.Intent");
         intentObject.Call<AndroidJavaObject>("setAction", intentClass.GetStatic<string>("ACTION_SEND"));
 
-        AndroidJavaClass uriClass = new AndroidJavaClass("android.net.Uri");
-        AndroidJavaObject uriObject = uriClass.CallStatic<AndroidJavaObject>("parse", "file://" + path);
+        AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
+        // The file goes through the app's FileProvider (Plugins/Android), as a content address the receiver may read.
+        AndroidJavaClass uriClass = new AndroidJavaClass("androidx.core.content.FileProvider");
+        AndroidJavaObject uriObject = uriClass.CallStatic<AndroidJavaObject>("getUriForFile", currentActivity,
+            Application.identifier + ".fileprovider", new AndroidJavaObject("java.io.File", path));
+        intentObject.Call<AndroidJavaObject>("addFlags", intentClass.GetStatic<int>("FLAG_GRANT_READ_URI_PERMISSION"));
         intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_STREAM"), uriObject);
         intentObject.Call<AndroidJavaObject>("setType", "text/plain");
         intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TITLE"), "Color Shoot");
         intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TEXT"), "Diệt boss");
         // This type replaces the earlier "text/plain", so the intent is sent as an image.
-        intentObject.Call<AndroidJavaObject>("setType", "image/jpeg");
-
-        AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
+        intentObject.Call<AndroidJavaObject>("setType", "image/png");
 
         currentActivity.Call("startActivity", intentObject);
     }

@@ -45,26 +45,37 @@ public class LoginManager : MonoBehaviour
 
     public void ShareScreen()
     {
+        StartCoroutine(IEShareScreen());
+    }
+
+    // The frame can be read only once it is drawn.
+    IEnumerator IEShareScreen()
+    {
+        yield return new WaitForEndOfFrame();
 
         Texture2D tex = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, true);
         tex.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
         tex.Apply();
         byte[] pixels = tex.EncodeToPNG();
+        Destroy(tex);
         string destination = Application.persistentDataPath + "/MyImage.png";
         System.IO.File.WriteAllBytes(destination, pixels);
 
         AndroidJavaClass intentClass = new AndroidJavaClass("android.content.Intent");
         AndroidJavaObject intentObject = new AndroidJavaObject("android.content.Intent");
         intentObject.Call<AndroidJavaObject>("setAction", intentClass.GetStatic<string>("ACTION_SEND"));
-        AndroidJavaClass uriClass = new AndroidJavaClass("android.net.Uri");
-        AndroidJavaObject uriObject = uriClass.CallStatic<AndroidJavaObject>("parse", "file://" + destination);
+        AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
+        // The file goes through the app's FileProvider (Plugins/Android), as a content address the receiver may read.
+        AndroidJavaClass uriClass = new AndroidJavaClass("androidx.core.content.FileProvider");
+        AndroidJavaObject uriObject = uriClass.CallStatic<AndroidJavaObject>("getUriForFile", currentActivity,
+            Application.identifier + ".fileprovider", new AndroidJavaObject("java.io.File", destination));
+        intentObject.Call<AndroidJavaObject>("addFlags", intentClass.GetStatic<int>("FLAG_GRANT_READ_URI_PERMISSION"));
         intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_STREAM"), uriObject);
         intentObject.Call<AndroidJavaObject>("setType", "text/plain");
         intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TITLE"), "Color Shoot");
         intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TEXT"), "My Score ");
-        intentObject.Call<AndroidJavaObject>("setType", "image/jpeg");
-        AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
+        intentObject.Call<AndroidJavaObject>("setType", "image/png");
         currentActivity.Call("startActivity", intentObject);
 
 
@@ -85,6 +96,7 @@ public class LoginManager : MonoBehaviour
         tex.ReadPixels(new Rect(0, 0, width, height), 0, 0);
         tex.Apply();
         byte[] screenshot = tex.EncodeToPNG();
+        Destroy(tex);
 
         var wwwForm = new WWWForm();
         wwwForm.AddBinaryData("image", screenshot, "InteractiveConsole.png");

@@ -215,6 +215,18 @@ public class ComponentTests
         }
     }
 
+    // The screenshot is read at the end of a drawn frame and handed on as a FileProvider address, not a file:// one.
+    public static void Shared(string file)
+    {
+        DoesNotContain(Debug.logged, l => l.Contains("ReadPixels"));
+        Contains("new java.io.File(\"" + file + "\")", AndroidJavaObject.calls);
+        Contains(AndroidJavaObject.calls, c => c.StartsWith("androidx.core.content.FileProvider.getUriForFile(") && c.EndsWith("\"com.example.fishgame.fileprovider\", java.io.File)"));
+        Contains("android.content.Intent.addFlags(0)", AndroidJavaObject.calls);
+        DoesNotContain(AndroidJavaObject.calls, c => c.Contains("file://"));
+        Contains("android.content.Intent.setType(\"image/png\")", AndroidJavaObject.calls);
+        EndsWith("currentActivity.startActivity(android.content.Intent)", AndroidJavaObject.calls.Last());
+    }
+
     [Fact]
     public void Sharing()
     {
@@ -223,9 +235,9 @@ public class ComponentTests
             string file = Application.persistentDataPath + "/MyImage.png";
             File.Delete(file);
             g.Do("click Canvas/PanelLogin/ButtonShare");
+            g.Frames(1);
             Equal(0x89, File.ReadAllBytes(file)[0]);
-            Contains("android.net.Uri.parse(\"file://" + file + "\")", AndroidJavaObject.calls);
-            EndsWith("currentActivity.startActivity(android.content.Intent)", AndroidJavaObject.calls.Last());
+            Shared(file);
             FB.StandInAccount = "10001:Lan Anh";
             int posts = FB.Posts.Count;
             g.Do("click Canvas/PanelLogin/ButtonFacebook");

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using FishServer;
 using Sfs2X;
@@ -226,7 +227,8 @@ public class RoomTests
         Assert.Equal("Player1", g.Text("Canvas/InForBoss/TextNameUser"));
         Assert.False(g.Active(Boss));
         g.Do("click Canvas/InForBoss/ButtonShare");
-        Assert.Contains(AndroidJavaObject.calls, c => c.Contains("startActivity"));
+        g.Frames(1);
+        ComponentTests.Shared(Directory.GetFiles(Application.persistentDataPath, "eatboss*.png").Single());
 
         // Binh catches the next boss.
         int bossId = 0;

@@ -34,9 +34,13 @@ namespace UnityEngine
         {
         }
 
-        // The screen is never drawn, so the pixels read stay blank.
+        // The screen is never drawn, so the pixels read stay blank. As in Unity, the frame can be read only at its end.
         public void ReadPixels(Rect source, int destX, int destY)
         {
+            if (!Engine.endOfFrame)
+            {
+                Debug.LogError("ReadPixels was called to read pixels from system frame buffer, while not inside drawing frame.");
+            }
         }
 
         public void Apply()
