@@ -74,7 +74,7 @@ public class Bullet : MonoBehaviour
                 if (transform.rotation.eulerAngles.z < 0)
                     transform.rotation = Quaternion.AngleAxis(transform.rotation.eulerAngles.z - 180, Vector3.forward);
 
-                if (transform.rotation.eulerAngles.z > 0)
+                if (transform.rotation.eulerAngles.z >= 0)
                     transform.rotation = Quaternion.AngleAxis(-transform.rotation.eulerAngles.z + 180, Vector3.forward);
 
                 transform.GetComponent<Rigidbody2D>().velocity = outDirection * speedBullet;

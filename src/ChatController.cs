@@ -54,6 +54,13 @@ public class ChatController : MonoBehaviour
         // value.
         SmartFoxConnection.Connection.AddEventListener(SFSEvent.EXTENSION_RESPONSE, OnExtensionResponse);
     }
+    void OnDestroy()
+    {
+        if (SmartFoxConnection.IsInitialized)
+        {
+            SmartFoxConnection.Connection.RemoveEventListener(SFSEvent.EXTENSION_RESPONSE, OnExtensionResponse);
+        }
+    }
     void LoadSimpleChat()
     {
         foreach(var simpleChat in simpleChats)

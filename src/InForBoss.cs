@@ -95,10 +95,10 @@ public class InForBoss : MonoBehaviour
 
     public void UpdateInforBoss(SFSObject data)
     {
-        // Storing the new prize first means the animation starts from the new value, so the label
-        // changes without counting up.
+        // The animation reads the old prize as it starts, so the new one is stored after it and
+        // the label counts up.
+        ShowMoney(data.GetInt("MoneyBoss"));
         moneyBoss = data.GetInt("MoneyBoss");
-        ShowMoney(moneyBoss);
     }
 
     public void BossStart(SFSObject data)

@@ -20,7 +20,7 @@ public class ItemChat : MonoBehaviour
     {
         string mess = "<color= #0000a0ff>" + NameUser + ": </color>";
         mess += message;
-        labelMessage.text = message;
+        labelMessage.text = mess;
         imgAvt.sprite = avt;
     }
     public void SetMessage(string message, string nameUser)

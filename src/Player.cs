@@ -150,16 +150,16 @@ public class Player : MonoBehaviour
     }
 
     /// <summary>
-    /// Info is applied before IsMyPlayer, so the first MoneyPlayer write still uses the seat's
-    /// previous local flag.
+    /// IsMyPlayer is set before the info, so the first MoneyPlayer write already knows whose seat
+    /// it is.
     /// </summary>
     public void PlayerJoinRoom(ISFSObject data, bool _isMyPlayer)
     {
         UI.SetActive(true);
 
-        PlayerSetInfor(data);
-
         IsMyPlayer = _isMyPlayer;
+
+        PlayerSetInfor(data);
 
         // The join toast is shown only for other players and only once the game has started, not
         // for those already in the room at entry.

@@ -33,6 +33,8 @@ public class UserChat : MonoBehaviour
         if (corShowEmotionChat != null)
             StopCoroutine(corShowEmotionChat);
         emotionChat.GetComponent<Image>().sprite = sprite;
+        // Coroutines cannot start on an inactive GameObject.
+        gameObject.SetActive(true);
         corShowEmotionChat = StartCoroutine(ShowChatEmotion());
     }
     IEnumerator ShowChatEmotion()

@@ -284,10 +284,12 @@ public class RoomTests
         Assert.Equal("0", chat.txtNumChat.text);
 
         chat.panelChat.SetActive(false);
+        SmartFox binh = null;
         Other(g, (o, cmd, p) =>
         {
             if (cmd == "PlayerJoinRoom")
             {
+                binh = o;
                 Send(o, "PlayerChatting", "IsChatEmotion", false, "Message", "hi");
             }
         });
@@ -295,6 +297,10 @@ public class RoomTests
         Assert.Equal("<size=30><color=blue>Binh: </color></size>hi", row(3));
         Assert.Equal("hi", chat.playerChats[1].txtContent.text);
         Assert.Equal("1", chat.txtNumChat.text);
+        // An emoticon reaches a bubble that is hidden.
+        chat.playerChats[1].gameObject.SetActive(false);
+        Send(binh, "PlayerChatting", "IsChatEmotion", true, "Message", "emotion_1");
+        g.Until(() => chat.playerChats[1].emotionChat.gameObject.activeInHierarchy);
     }
 
     [Fact]
