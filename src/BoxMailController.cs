@@ -55,6 +55,14 @@ public class BoxMailController : MonoBehaviour
         }
     }
 
+    void OnDestroy()
+    {
+        if (SmartFoxConnection.IsInitialized)
+        {
+            SmartFoxConnection.Connection.RemoveEventListener(SFSEvent.EXTENSION_RESPONSE, OnExtensionResponse);
+        }
+    }
+
     private void OnExtensionResponse(BaseEvent evt)
     {
         string cmd = evt.Params["cmd"] as string;

@@ -60,6 +60,7 @@ public class FacebookController : MonoBehaviour
     {
         SoundManager.Instance.PlayAudioClickBtn();
         TextDebug("Click login facebook");
+        InState = 1; 
         if (!FB.IsLoggedIn)
         {   
             TextDebug("FB.IsLoggedIn = false");         
@@ -69,7 +70,6 @@ public class FacebookController : MonoBehaviour
             TextDebug("FB.IsLoggedIn = true");            
             OnLoggedIn();          
         }  
-        InState = 1; 
     }
 
     public void OnShareClicked()

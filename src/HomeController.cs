@@ -60,6 +60,15 @@ public class HomeController : MonoBehaviour
         CheckShowADS();
     }
 
+    void OnDestroy()
+    {
+        if (SmartFoxConnection.IsInitialized)
+        {
+            SmartFoxConnection.Connection.RemoveEventListener(SFSEvent.EXTENSION_RESPONSE, OnExtensionResponse);
+            SmartFoxConnection.Connection.RemoveEventListener(SFSEvent.CONNECTION_LOST, OnConnectionLost);
+        }
+    }
+
     private void OnExtensionResponse(BaseEvent evt)
     {
         String cmd = evt.Params["cmd"] as string;
@@ -134,7 +143,7 @@ public class HomeController : MonoBehaviour
     public void OnClickWatchADs()
     {
 
-        if (Global.userLogin.Money > maxMoneyAds)
+        if (Global.userLogin.Money >= maxMoneyAds)
         {
             AlertDialog.Instance.ShowAlerDialog("Số tiền bạn phải nhỏ hơn " + maxMoneyAds);
             return;
@@ -284,7 +293,11 @@ public class HomeController : MonoBehaviour
     public void OnRatingApp()
     {
         string uri = "";
+#if UNITY_IOS
+        uri = iOSRatingURI.Replace("{0}", iOSAppID);
+#else
         uri = AndroidRatingURI.Replace("{0}", Application.identifier);
+#endif
         if (!string.IsNullOrEmpty(uri))
         {
             Application.OpenURL(uri);

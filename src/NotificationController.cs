@@ -11,6 +11,7 @@ public class NotificationController : MonoBehaviour
     public Button btnOK, btnCancel;
     public static NotificationController instance;
     #endregion
+    Coroutine corShowNotify;
     void Awake()
     {
         instance = this;
@@ -29,7 +30,10 @@ public class NotificationController : MonoBehaviour
             = mess;
         btnOK.onClick.RemoveAllListeners();
         btnOK.onClick.AddListener(eventBtnOK);
-        StartCoroutine(IEShowNotify(10));
+        // Stopping the running timer keeps an older one from hiding the newer notice early.
+        if (corShowNotify != null)
+            StopCoroutine(corShowNotify);
+        corShowNotify = StartCoroutine(IEShowNotify(10));
     }
     public void ShowNotify(string mess, UnityEngine.Events.UnityAction eventBtnOK, UnityEngine.Events.UnityAction eventBtnCancel)
     {
@@ -39,7 +43,9 @@ public class NotificationController : MonoBehaviour
         btnOK.onClick.AddListener(eventBtnOK);
         btnCancel.onClick.RemoveAllListeners();
         btnCancel.onClick.AddListener(eventBtnCancel);
-        StartCoroutine(IEShowNotify(10));
+        if (corShowNotify != null)
+            StopCoroutine(corShowNotify);
+        corShowNotify = StartCoroutine(IEShowNotify(10));
     }
     IEnumerator IEShowNotify(float time)
     {

@@ -41,6 +41,14 @@ public class RewardController : MonoBehaviour
         }
     }
 
+    void OnDestroy()
+    {
+        if (SmartFoxConnection.IsInitialized)
+        {
+            SmartFoxConnection.Connection.RemoveEventListener(SFSEvent.EXTENSION_RESPONSE, OnExtensionResponse);
+        }
+    }
+
     private void OnExtensionResponse(BaseEvent evt)
     {
         string cmd = evt.Params["cmd"] as string;

@@ -58,8 +58,7 @@ public class Roll : MonoBehaviour {
     IEnumerator Slow() {
         yield return new WaitForSeconds(3f);
         GetComponent<Animation>().Play("Slow");
-        // Thresholds give 51% for 100, 20% for 200, 10% for 500, 8% for 1000 and 8% for 2000;
-        // values 97 to 99 match no branch, so no prize or result panel follows.
+        // Thresholds give 51% for 100, 20% for 200, 10% for 500, 8% for 1000 and 11% for 2000.
         if (Roll_random <= 50) {
             StartCoroutine(C100());
         } else if (Roll_random <= 70) {
@@ -69,7 +68,7 @@ public class Roll : MonoBehaviour {
             StartCoroutine(C500());
         } else if (Roll_random <= 88) {
             StartCoroutine(C1000());
-        } else if (Roll_random <= 96) {
+        } else {
             StartCoroutine(C2000());
         }
     }

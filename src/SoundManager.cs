@@ -107,7 +107,7 @@ public class SoundManager : MonoBehaviour
             if (instance != null)
                 return instance;
             else
-                return new SoundManager();
+                return FindObjectOfType<SoundManager>();
         }
 
         set

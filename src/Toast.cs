@@ -10,6 +10,7 @@ public class Toast : MonoBehaviour
     public GameObject panelToast;
     public static Toast instance;
     #endregion
+    Coroutine corShowToast;
     private void Awake()
     {
         instance = this;
@@ -17,15 +18,18 @@ public class Toast : MonoBehaviour
 
     public void ShowToast(string mess)
     {
-        StartCoroutine(IEShowToast(mess, 3.0f));
+        ShowToast(mess, 3.0f);
     }
     public void ShowToastGame(string mess)
     {
-        StartCoroutine(IEShowToast(mess,3.0f));
+        ShowToast(mess,3.0f);
     }
     public void ShowToast(string mess,float time)
     {
-        StartCoroutine(IEShowToast(mess, time));
+        // Stopping the running timer keeps an older one from hiding the newer message early.
+        if (corShowToast != null)
+            StopCoroutine(corShowToast);
+        corShowToast = StartCoroutine(IEShowToast(mess, time));
     }
     void OpenToast()
     {

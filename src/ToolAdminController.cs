@@ -88,6 +88,14 @@ public class ToolAdminController : MonoBehaviour
         }
     }
 
+    void OnDestroy()
+    {
+        if (SmartFoxConnection.IsInitialized)
+        {
+            SmartFoxConnection.Connection.RemoveEventListener(SFSEvent.EXTENSION_RESPONSE, OnExtensionResponse);
+        }
+    }
+
     private void OnExtensionResponse(BaseEvent evt) 
     { 
         string cmd = evt.Params["cmd"] as string;

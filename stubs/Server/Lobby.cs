@@ -191,7 +191,7 @@ namespace FishServer
         bool AdsAllowed(Session s)
         {
             SFSObject user = Db.Row("SELECT money_user, num_ads FROM user WHERE id_user = $u", "$u", s.UserId);
-            string error = user.GetLong("money_user") > Settings.AdsMaxMoney ? "Số tiền bạn phải nhỏ hơn " + Settings.AdsMaxMoney
+            string error = user.GetLong("money_user") >= Settings.AdsMaxMoney ? "Số tiền bạn phải nhỏ hơn " + Settings.AdsMaxMoney
                 : user.GetInt("num_ads") >= Settings.AdsPerDay ? "Bạn đã xem quá " + Settings.AdsPerDay + " lần trong ngày" : null;
             if (error != null)
             {
