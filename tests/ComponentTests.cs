@@ -216,7 +216,7 @@ public class ComponentTests
     }
 
     // The screenshot is read at the end of a drawn frame and handed on as a FileProvider address, not a file:// one.
-    public static void Shared(string file)
+    internal static void Shared(string file)
     {
         DoesNotContain(Debug.logged, l => l.Contains("ReadPixels"));
         Contains("new java.io.File(\"" + file + "\")", AndroidJavaObject.calls);
