@@ -118,9 +118,9 @@ public class FacebookController : MonoBehaviour
 
     void FriendCallBack(IGraphResult result)
     {
-        foreach (var item in (JSON[])result.ResultDictionary["data"])
+        foreach (var item in (List<object>)result.ResultDictionary["data"])
         {
-            var dictItem = (Dictionary<string, object>)(object)item;
+            var dictItem = (Dictionary<string, object>)item;
         }
 
     }

@@ -119,10 +119,6 @@ namespace Facebook.Unity
 
 namespace Facebook.MiniJSON
 {
-    public class JSON
-    {
-    }
-
     public static class Json
     {
         // JSON objects become Dictionary<string, object>, arrays List<object>, numbers long or double.
