@@ -69,8 +69,7 @@ public class EffectSimple
 
         while (i < 20)
         {
-            long valuePlus = quaterMoney;
-            valuePlus *= i;
+            long valuePlus = quaterMoney * i;
             if (increase)
             {
                 valueText += valuePlus;
@@ -94,7 +93,6 @@ public class EffectSimple
             valueBegin -= valueAdd;
         }
         txt.text = Utility.ConvertMoneyFormat(valueBegin);
-        yield break;
     }
 
     /// <summary>
@@ -115,7 +113,6 @@ public class EffectSimple
             yield return new WaitForSeconds(0.02f);
         }
         img.color = new Color(1f, 1f, 1f, 1f);
-        yield break;
     }
 
     /// <summary>
@@ -136,7 +133,6 @@ public class EffectSimple
             yield return new WaitForSeconds(0.02f);
         }
         img.color = new Color(1f, 1f, 1f, 0f);
-        yield break;
     }
 
     /// <summary>
@@ -148,6 +144,5 @@ public class EffectSimple
         obj.SetActive(true);
         yield return new WaitForSeconds(4.8f);
         obj.SetActive(false);
-        yield break;
     }
 }

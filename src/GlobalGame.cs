@@ -77,7 +77,6 @@ public class GlobalGame : MonoBehaviour
     public Fish GetFish(int _idFish)
     {
         // Throws KeyNotFoundException when the type is not registered.
-        Fish fish = dirFish[_idFish];
         return dirFish[_idFish];
     }
 }

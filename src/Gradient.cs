@@ -35,19 +35,17 @@ public class Gradient : BaseMeshEffect
         List<UIVertex> list = new List<UIVertex>();
         helper.GetUIVertexStream(list);
         int count = list.Count;
-        Gradient.Type gradientType = GradientType;
-        switch (gradientType)
+        switch (GradientType)
         {
             case Gradient.Type.Horizontal:
                 {
                     float minX = list[0].position.x;
                     float maxX = list[0].position.x;
-                    float x = 0f;
                     // Index 0 seeds min and max, so the scan stops at 1. The else holds because
                     // min never exceeds max.
                     for (int k = count - 1; k >= 1; k--)
                     {
-                        x = list[k].position.x;
+                        float x = list[k].position.x;
                         if (x > maxX)
                         {
                             maxX = x;
@@ -74,10 +72,9 @@ public class Gradient : BaseMeshEffect
                 {
                     float minY = list[0].position.y;
                     float maxY = list[0].position.y;
-                    float y = 0f;
                     for (int m = count - 1; m >= 1; m--)
                     {
-                        y = list[m].position.y;
+                        float y = list[m].position.y;
                         if (y > maxY)
                         {
                             maxY = y;

@@ -26,7 +26,7 @@ public class Outline8 : ModifiedShadow
                 if (i != 0 || j != 0)
                 {
                     int end = start + count;
-                    this.ApplyShadow(verts, this.effectColor, start, end, this.effectDistance.x * (float)i, this.effectDistance.y * (float)j);
+                    this.ApplyShadow(verts, this.effectColor, start, end, this.effectDistance.x * i, this.effectDistance.y * j);
                     start = end;
                 }
             }

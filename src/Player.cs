@@ -84,10 +84,9 @@ public class Player : MonoBehaviour
     /// </summary>
     IEnumerator IEEffectChangeMoney(long moneyBegin, long moneyEnd)
     {
-        long mo = 0;
         // Integer division drops the remainder, e.g. 0 to 25 steps by 2 up to 20, so the last line
         // writes the exact end value.
-        mo = (moneyEnd - moneyBegin) / per;
+        long mo = (moneyEnd - moneyBegin) / per;
 
         for (int i = 0; i < per; i++)
         {
