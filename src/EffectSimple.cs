@@ -64,12 +64,12 @@ public class EffectSimple
         // Step i adds i × (valueAdd / 300) over 19 steps, so the roll covers 190/300 of the change
         // in 0.76 s. For example, valueAdd 3000 rolls 1900 and then jumps to 3000. Below 300 the
         // step is zero.
-        long quaterMoney = valueAdd / 300L;
+        long moneyStep = valueAdd / 300L;
         int i = 1;
 
         while (i < 20)
         {
-            long valuePlus = quaterMoney * i;
+            long valuePlus = moneyStep * i;
             if (increase)
             {
                 valueText += valuePlus;

@@ -130,9 +130,9 @@ public class GameManager : MonoBehaviour
         MyOrder = _sfsParams.GetInt("MyOrder");
         SetInforGame(_sfsParams);
 
-        foreach (SFSObject objFish in _sfsParams.GetSFSArray("Players"))
+        foreach (SFSObject objPlayer in _sfsParams.GetSFSArray("Players"))
         {
-            EventPlayerJoinRoom(objFish);
+            EventPlayerJoinRoom(objPlayer);
         }
         isStartGame = true;
         // id_map indexes sprMaps directly and throws if it is out of range.

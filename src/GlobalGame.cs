@@ -74,9 +74,9 @@ public class GlobalGame : MonoBehaviour
     {
 
     }
-    public Fish GetFish(int _idFish)
+    public Fish GetFish(int _typeFish)
     {
         // Throws KeyNotFoundException when the type is not registered.
-        return dirFish[_idFish];
+        return dirFish[_typeFish];
     }
 }

@@ -43,9 +43,9 @@ public class Gradient : BaseMeshEffect
                     float maxX = list[0].position.x;
                     // Index 0 seeds min and max, so the scan stops at 1. The else holds because
                     // min never exceeds max.
-                    for (int k = count - 1; k >= 1; k--)
+                    for (int i = count - 1; i >= 1; i--)
                     {
-                        float x = list[k].position.x;
+                        float x = list[i].position.x;
                         if (x > maxX)
                         {
                             maxX = x;
@@ -60,11 +60,11 @@ public class Gradient : BaseMeshEffect
                     }
                     float scaleX = 1f / (maxX - minX);
                     UIVertex vertexX = default(UIVertex);
-                    for (int l = 0; l < helper.currentVertCount; l++)
+                    for (int i = 0; i < helper.currentVertCount; i++)
                     {
-                        helper.PopulateUIVertex(ref vertexX, l);
+                        helper.PopulateUIVertex(ref vertexX, i);
                         vertexX.color = Color32.Lerp(EndColor, StartColor, (vertexX.position.x - minX) * scaleX - Offset);
-                        helper.SetUIVertex(vertexX, l);
+                        helper.SetUIVertex(vertexX, i);
                     }
                     break;
                 }
@@ -72,9 +72,9 @@ public class Gradient : BaseMeshEffect
                 {
                     float minY = list[0].position.y;
                     float maxY = list[0].position.y;
-                    for (int m = count - 1; m >= 1; m--)
+                    for (int i = count - 1; i >= 1; i--)
                     {
-                        float y = list[m].position.y;
+                        float y = list[i].position.y;
                         if (y > maxY)
                         {
                             maxY = y;
@@ -89,11 +89,11 @@ public class Gradient : BaseMeshEffect
                     }
                     float scaleY = 1f / (maxY - minY);                    
                     UIVertex vertexY = default(UIVertex);
-                    for (int n = 0; n < helper.currentVertCount; n++)
+                    for (int i = 0; i < helper.currentVertCount; i++)
                     {
-                        helper.PopulateUIVertex(ref vertexY, n);
+                        helper.PopulateUIVertex(ref vertexY, i);
                         vertexY.color = Color32.Lerp(EndColor, StartColor, (vertexY.position.y - minY) * scaleY - Offset);
-                        helper.SetUIVertex(vertexY, n);
+                        helper.SetUIVertex(vertexY, i);
                     }
                     break;
                 }

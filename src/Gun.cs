@@ -41,12 +41,12 @@ public class Gun : MonoBehaviour
         }
     }
 
-    public void GunFire(Vector3 posTarget , Player _player , int _idGun , int _typeGun)
+    public void GunFire(Vector3 posTarget , Player _player , int _idBullet , int _typeGun)
     {
         // The prefab follows the gun shown now, not the _typeGun argument, which the bullet does
         // not store.
         Bullet bullet = Instantiate(GlobalGame.instance.bullets[TypeGun], tfGunBurrel.position, Utility.EulerQuaternion(tfGunBurrel.position, posTarget));
-        bullet.SetInforBullet(_idGun, _typeGun, _player);
+        bullet.SetInforBullet(_idBullet, _typeGun, _player);
         bullet.gameObject.SetActive(true);
     }
 

@@ -86,12 +86,12 @@ public class Player : MonoBehaviour
     {
         // Integer division drops the remainder, e.g. 0 to 25 steps by 2 up to 20, so the last line
         // writes the exact end value.
-        long mo = (moneyEnd - moneyBegin) / per;
+        long moneyStep = (moneyEnd - moneyBegin) / per;
 
         for (int i = 0; i < per; i++)
         {
             yield return new WaitForSeconds(timeChangeMoney / per);
-            textMoneyUser.text = Utility.ConvertMoneyFormat(moneyBegin + mo * (i + 1));
+            textMoneyUser.text = Utility.ConvertMoneyFormat(moneyBegin + moneyStep * (i + 1));
         }
         textMoneyUser.text = Utility.ConvertMoneyFormat(moneyEnd);
     }

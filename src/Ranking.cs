@@ -70,15 +70,15 @@ public class Ranking : MonoBehaviour
         }
         ISFSArray arr = data.GetSFSArray("data");
         int i = 0;
-        foreach (SFSObject data1 in arr)
+        foreach (SFSObject rankData in arr)
         {
             i++;
             GameObject item = Instantiate(prefabItem);
             item.transform.Find("TextRank").GetComponent<Text>().text = i.ToString();
-            item.transform.Find("Text_Money_User").GetComponent<Text>().text = Utility.ConvertMoneyFormat(data1.GetLong("money_user"));
-            item.transform.Find("Infor User/TextNameUser").GetComponent<Text>().text = data1.GetUtfString("name_user");
+            item.transform.Find("Text_Money_User").GetComponent<Text>().text = Utility.ConvertMoneyFormat(rankData.GetLong("money_user"));
+            item.transform.Find("Infor User/TextNameUser").GetComponent<Text>().text = rankData.GetUtfString("name_user");
 
-            StartCoroutine(Utility.IELoadSprite(data1.GetUtfString("url_avatar"), (Sprite resurt) =>
+            StartCoroutine(Utility.IELoadSprite(rankData.GetUtfString("url_avatar"), (Sprite resurt) =>
             {
                 if (resurt != null)
                 {

@@ -291,9 +291,9 @@ public class ToolAdminController : MonoBehaviour
 
     public void ToggleCheckAutoReward()
     {
-        SFSObject sound = new SFSObject();
-        sound.PutBool("isAutoReward", toggleAutoReward.isOn);
-        SmartFoxConnection.SendReadyMsg("AutoReward", sound);
+        SFSObject dataSend = new SFSObject();
+        dataSend.PutBool("isAutoReward", toggleAutoReward.isOn);
+        SmartFoxConnection.SendReadyMsg("AutoReward", dataSend);
     }
 
     public void SendEmail()
