@@ -207,28 +207,29 @@ public class ToolAdminController : MonoBehaviour
     public void OnClickReloadInforGame()
     {
         SFSObject dataSend = new SFSObject();
-        if (!int.TryParse(inputPerEatBoss.text, out _) || !int.TryParse(inputPerNoPutMoneyEatBoss.text, out _)
-            || !int.TryParse(inputPerEatBossVIP.text, out _) || !int.TryParse(inputTimeShowBoss.text, out _))
+        int perEatBoss, perNoPutMoneyEatBoss, perEatBossVIP, timeShowBoss;
+        if (!int.TryParse(inputPerEatBoss.text, out perEatBoss) || !int.TryParse(inputPerNoPutMoneyEatBoss.text, out perNoPutMoneyEatBoss)
+            || !int.TryParse(inputPerEatBossVIP.text, out perEatBossVIP) || !int.TryParse(inputTimeShowBoss.text, out timeShowBoss))
         {
             AlertDialog.Instance.ShowAlertInGame("Giá trị không hợp lệ");
             return;
         }
         // The limit check only covers the normal-user value.
-        if (int.Parse(inputPerEatBoss.text) > 100)
+        if (perEatBoss > 100)
         {
             AlertDialog.Instance.ShowAlertInGame("không được lớn hơn 100");
             return;
         }
         // The VIP value must be at least the normal-user value.
-        if (int.Parse(inputPerEatBoss.text) > int.Parse(inputPerEatBossVIP.text))
+        if (perEatBoss > perEatBossVIP)
         {
             AlertDialog.Instance.ShowAlertInGame("VIP < user");
             return;
         }
-        dataSend.PutInt(KeyPerEatBoss, int.Parse(inputPerEatBoss.text));
-        dataSend.PutInt(KeyPerNoPushMoneyEatBoss, int.Parse(inputPerNoPutMoneyEatBoss.text));
-        dataSend.PutInt(KeyPerVIPEatBoss, int.Parse(inputPerEatBossVIP.text));
-        dataSend.PutInt(KeyTimeShowBoss, int.Parse(inputTimeShowBoss.text));
+        dataSend.PutInt(KeyPerEatBoss, perEatBoss);
+        dataSend.PutInt(KeyPerNoPushMoneyEatBoss, perNoPutMoneyEatBoss);
+        dataSend.PutInt(KeyPerVIPEatBoss, perEatBossVIP);
+        dataSend.PutInt(KeyTimeShowBoss, timeShowBoss);
         dataSend.PutBool("IsActiveGetCard", toggleActiveGetCard.isOn);
         dataSend.PutBool("IsActivePushCard", toggleActivePushCard.isOn);
         dataSend.PutBool("IsActiveIAP", toggleActiveIAP.isOn);
@@ -242,12 +243,12 @@ public class ToolAdminController : MonoBehaviour
     /// </summary>
     public void OnAddUserVIP()
     {
-        if (!int.TryParse(inputIdUserVIP.text, out _))
+        int idUser;
+        if (!int.TryParse(inputIdUserVIP.text, out idUser))
         {
             AlertDialog.Instance.ShowAlerDialog("Chưa nhập id user vip");
             return;
         }
-        int idUser = int.Parse(inputIdUserVIP.text);
         SFSObject dataSend = new SFSObject();
         dataSend.PutInt("IdUser", idUser);
         SmartFoxConnection.SendReadyMsg(CMD_ADD_USER_VIP, dataSend);

@@ -160,11 +160,12 @@ public class WatchInfoUser : MonoBehaviour
         {
             return;
         }
-        if (!int.TryParse(inputMoney.text, out _))
+        int moneyAdd;
+        if (!int.TryParse(inputMoney.text, out moneyAdd))
         {
             return;
         }
-        AlertDialog.Instance.ShowAlerDialog("Cộng tiền", "Cộng cho id = " + textIdUser.text + " "+ Utility.ConvertMoneyFormat(int.Parse(inputMoney.text)) + " Coin ", () =>
+        AlertDialog.Instance.ShowAlerDialog("Cộng tiền", "Cộng cho id = " + textIdUser.text + " "+ Utility.ConvertMoneyFormat(moneyAdd) + " Coin ", () =>
         {
             int money;
             if (!int.TryParse(inputMoney.text, out money))
